@@ -1,0 +1,37 @@
+using System;
+using DSStore.IServices;
+
+using DSStore.Transport;
+using System.ServiceModel;
+using DSCommon;
+
+namespace DSExporter
+{
+	class UrlParser
+	{
+		public static ServerInfo TryParse(string url,out int slideId)
+		{
+			string tempUrl = url.ToLower();
+			ServerInfo si = null;
+			  
+			try
+			{
+				SlideUrl surl = new SlideUrl(tempUrl);
+
+				si = new ServerInfo();
+				si.ServerName = surl.Server;
+				si.Port = 6010;
+				si.UserName = surl.GetArgument("UserName");
+				si.Password = surl.GetArgument("Password");
+				slideId = surl.SlideID;
+			}
+			catch
+			{
+				si = null;
+				slideId = 0;
+			}
+
+			return si;  
+		}
+	}
+}

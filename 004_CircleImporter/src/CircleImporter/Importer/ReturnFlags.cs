@@ -1,0 +1,8 @@
+namespace DSImporter
+{
+    public enum ReturnFlags
+    {
+        Success = 0,
+        Failed = 1
+    }
+}

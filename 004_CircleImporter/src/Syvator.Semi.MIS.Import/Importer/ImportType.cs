@@ -1,0 +1,8 @@
+namespace DSImporter
+{
+    public enum ImportType
+    {
+        UnZip = 0,
+        AddSlides = 1,
+    }   
+}

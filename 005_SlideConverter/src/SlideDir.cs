@@ -1,0 +1,10 @@
+namespace Syvator.DigitalSlide
+{
+    /// <summary>
+    /// 切片文件夹节点
+    /// </summary>
+    public class SlideDir : SlideItem
+    {
+
+    }
+}
