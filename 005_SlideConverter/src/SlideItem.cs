@@ -21,5 +21,10 @@ namespace Syvator.DigitalSlide
         /// 修改时间
         /// </summary>
         public DateTime LastWriteTime { get; set; }
+
+        /// <summary>
+        /// 在压缩包中的相对路径，以切片文件夹名开头
+        /// </summary>
+        public string RelativePath { get; set; }
     }
 }

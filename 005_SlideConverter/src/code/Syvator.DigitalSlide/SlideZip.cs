@@ -444,7 +444,7 @@ namespace Syvator.DigitalSlide
             // 生成带路径包含在压缩包的zip名字 ex:slide.ds/level_0/0.dat
             string relativeNameInPackage = sfile.RelativePath.Replace('\\', PATH_SEPARATOR);
             ZipEntry entry = m_ZipEntryFac.MakeFileEntry(relativeNameInPackage);
-            entry.DateTime = sfile.CreateTime;
+            entry.DateTime = sfile.LastWriteTime;
             entry.Size = sfile.Length;
             zipStream.PutNextEntry(entry);
 
@@ -452,7 +452,7 @@ namespace Syvator.DigitalSlide
             long currentCount = 0L;
             // 文件读入缓冲区
             byte[] buffer = new byte[BUFFER_SIZE];
-            using (FileStream fs = File.Open(sfile.LocalPath, FileMode.Open,
+            using (FileStream fs = File.Open(sfile.FullPath, FileMode.Open,
               FileAccess.Read, FileShare.ReadWrite))
             {
                 int readSize;
@@ -489,7 +489,7 @@ namespace Syvator.DigitalSlide
             // 生成带路径包含在压缩包的zip名字 ex:slide.ds/level_0
             string relativeDirNameInPackage = sdir.RelativePath.Replace('\\', PATH_SEPARATOR);
             ZipEntry dirEntry = m_ZipEntryFac.MakeDirectoryEntry(relativeDirNameInPackage);
-            dirEntry.DateTime = sdir.CreateTime;
+            dirEntry.DateTime = sdir.LastWriteTime;
             zipStream.PutNextEntry(dirEntry);
         }
 
