@@ -5,9 +5,9 @@ using Syvator.DigitalSlide;
 
 namespace DSCommon
 {
-    public class Utils
+    public static class Utils
     {
-        public static Rectangle CropROI(Rectangle subRect, Size parentSize)
+        public static Rectangle CropROI(this Rectangle subRect, Size parentSize)
         {
             Rectangle szResult = subRect;
             if (subRect.X < 0)

@@ -99,7 +99,7 @@ namespace DSCommon {
 			        {
 			            si = new DSInfo();
 			            si.SlideName = slide.Name;
-			            si.EncryptType = EncryptType.BasicUser;
+			            si.EncryptType = EncryptType.Password;
 			            si.ImageUrl = url;
 			            return si;
 			        }
