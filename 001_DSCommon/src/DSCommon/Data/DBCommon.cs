@@ -2,6 +2,10 @@ namespace DSCommon
 {
     public enum DbType
     {
+        /// <summary>
+        /// 未指定：使用配置文件中的数据库类型
+        /// </summary>
+        Unknown = -1,
         Access,
         SqlServer
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using Syvator.Utils;
 using System.Text;
 using System.Collections.Generic;
 
