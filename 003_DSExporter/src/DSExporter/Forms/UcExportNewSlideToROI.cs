@@ -94,11 +94,11 @@ namespace DSExporter.Forms
             bool isSuccess = false;
             if (m_Task.SingleDSInfo.Is3D)
             {
-                isSuccess = DSConverter.ConvertRegion3D(targetSlide.OriginalSlideUrl, targetPath, roi.Lens / targetSlide.OriginalScanObjective, exportRegion, 0, -1, 75);
+                isSuccess = DSConverter.ConvertRegion3D(targetSlide.OriginalSlideUrl, targetPath, roi.Lens / targetSlide.OriginalScanObjective, exportRegion, 0, -1, 75, m_Task.DecryptPassword);
             }
             else
             {
-                isSuccess = DSConverter.ConvertRegion(targetSlide.OriginalSlideUrl, targetPath, roi.Lens / targetSlide.OriginalScanObjective, exportRegion);
+                isSuccess = DSConverter.ConvertRegion(targetSlide.OriginalSlideUrl, targetPath, roi.Lens / targetSlide.OriginalScanObjective, exportRegion, m_Task.DecryptPassword);
             }
             if (isSuccess)
             {

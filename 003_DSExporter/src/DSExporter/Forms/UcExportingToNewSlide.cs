@@ -40,7 +40,7 @@ namespace DSExporter.Forms
             int layerCount = m_Task.ExportAllTier ? -1 : 1;
             int tierIndex = m_Task.ExportAllTier ? 0 : m_Task.TierIndex;
 
-            bool result = DSConverter.ConvertRegion3D(sourcePath, targetPath, m_Task.ExportScale.Value, ROIposition, tierIndex, layerCount, 75);
+            bool result = DSConverter.ConvertRegion3D(sourcePath, targetPath, m_Task.ExportScale.Value, ROIposition, tierIndex, layerCount, 75, m_Task.DecryptPassword);
             if (result)
             {
                 TargetSlideInfo.CreateInfoINI(m_Task.SingleDSInfo, m_Task.DestPath, ROIposition, m_Task.ExportObjective.Value, m_Task.ExportAllTier);

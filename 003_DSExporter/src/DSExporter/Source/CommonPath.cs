@@ -17,7 +17,7 @@ namespace DSExporter
 			{
 				if (string.IsNullOrEmpty(m_UserTempPath))
 				{
-					m_UserTempPath = Environment.GetEnvironmentVariable("TEMP", EnvironmentVariableTarget.User);
+					m_UserTempPath = Environment.GetEnvironmentVariable("TEMP", EnvironmentVariableTarget.User) ?? Path.GetTempPath();
 					m_UserTempPath = Path.Combine(m_UserTempPath, "DSExporter");
 
 				}

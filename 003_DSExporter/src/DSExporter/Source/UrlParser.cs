@@ -1,5 +1,4 @@
 using System;
-using DSStore.IServices;
 
 using DSStore.Transport;
 using System.ServiceModel;

@@ -143,7 +143,7 @@ namespace DSExporter.Forms
             string srcFileName = slideNameInfo.DataFileName;
             if (m_Task.SourceImageID >= 0)
             {
-                srcFileName = Path.Combine(slideNameInfo.SlideDirName, string.Format("link{0}\\1{1}", m_Task.SourceImageID, slideNameInfo.DataFileExtension));
+                srcFileName = Path.Combine(slideNameInfo.SlideDirName, string.Format("link{0}{1}1{2}", m_Task.SourceImageID, Path.DirectorySeparatorChar, slideNameInfo.DataFileExtension));
             }
 
             return ExportSlide(srcFileName, destFilePath, m_Task.ExportRegion, m_Task.ExportScale);
@@ -180,11 +180,11 @@ namespace DSExporter.Forms
 
             if (scale != null)
             {
-                convertRet = DSConverter.ConvertRegion3D(srcFileName, destFileName, scale.Value, region, tierIndex, tierCount, m_Task.ImageQuality);
+                convertRet = DSConverter.ConvertRegion3D(srcFileName, destFileName, scale.Value, region, tierIndex, tierCount, m_Task.ImageQuality, m_Task.DecryptPassword);
             }
             else
             {
-                convertRet = DSConverter.Convert3D(srcFileName, destFileName, tierIndex, tierCount, m_Task.ImageQuality);
+                convertRet = DSConverter.Convert3D(srcFileName, destFileName, tierIndex, tierCount, m_Task.ImageQuality, m_Task.DecryptPassword);
             }
 
             if (convertRet)
@@ -210,7 +210,7 @@ namespace DSExporter.Forms
 
         protected virtual void bgwExportImage_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (m_Task.TaskType == ExportTaskType.Normal)
+            if (m_Task.TaskType == ExportTaskType.SaveToDisk)
             {
                 ExportResult.Result = ReturnFlags.Success;
                 CloseForm();

@@ -118,7 +118,7 @@ namespace DSExporter.Forms
 
         private void bgwExportRoi_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Error == null && m_Task.TaskType == ExportTaskType.Normal)
+            if (e.Error == null && m_Task.TaskType == ExportTaskType.SaveToDisk)
             {
                 ExportResult.Result = ReturnFlags.Success;
                 CloseForm();

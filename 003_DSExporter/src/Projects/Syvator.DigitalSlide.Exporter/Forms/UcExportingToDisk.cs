@@ -90,7 +90,7 @@ namespace DSExporter.Forms
             }
             else
             {
-                if (m_Task.TaskType == ExportTaskType.Normal)
+                if (m_Task.TaskType == ExportTaskType.SaveToDisk)
                 {
                     ExportResult.Result = ReturnFlags.Success;
                     CloseForm();
