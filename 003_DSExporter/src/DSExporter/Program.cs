@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using DSCommon;
@@ -45,7 +46,13 @@ namespace DSExporter
             UserControlBase firstPage;
             if (task.IsDirectExportSlideToROI)
             {
-                task.SingleDSInfo = SlideReader.Read(new TargetSlideInfo(task.Target).OriginalSlideUrl, task.SourceImageID);
+                string original = new TargetSlideInfo(task.Target).OriginalSlideUrl;
+                if (File.Exists(original) && File.Exists(Path.Combine(Path.GetDirectoryName(original), "info.ini")))
+                {
+                    //文件夹切片按文件夹读：按其数据文件读会在源切片里建.dsmeta
+                    original = Path.GetDirectoryName(original);
+                }
+                task.SingleDSInfo = SlideReader.Read(original, task.SourceImageID);
                 firstPage = new UcExportNewSlideToROI(task);
             }
             else

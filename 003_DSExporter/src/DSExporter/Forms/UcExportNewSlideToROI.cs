@@ -121,6 +121,10 @@ namespace DSExporter.Forms
 
         private void bgwExportSlide_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error == null && m_ErrorList.Count == 0)
+            {
+                ExportResult.Result = ReturnFlags.Success;
+            }
             CloseForm();
         }
 

@@ -477,7 +477,7 @@ namespace DSExporter
         #region 源切片
 
         /// <summary>
-        /// 源切片：本地切片（DigitalSlideFile）或网络切片（切片服务SlideReaderSoapClient）
+        /// 源切片：本地切片（只读打开其MDS文件）或网络切片（切片服务SlideReaderSoapClient）
         /// </summary>
         private sealed class SlideSource : IDisposable
         {
@@ -486,7 +486,10 @@ namespace DSExporter
             /// </summary>
             private const int SlideEncrypted = 8;
 
-            private DigitalSlideFile m_Slide;
+            /// <summary>
+            /// 本地切片的数据文件；不经DigitalSlideFile打开，因为它按数据文件路径打开时会在源切片里建.dsmeta和info.ini
+            /// </summary>
+            private MdsFile m_Slide;
             private DSCommon.SlideService.SlideReaderSoapClient m_Client;
             private int m_SlideId;
             private int m_ImageId = -1;
@@ -519,8 +522,8 @@ namespace DSExporter
                         OpenNetSlide(url, password);
                         return;
                     }
-                    m_Slide = new DigitalSlideFile(url);
-                    if (m_Slide.EncryptType != Syvator.DigitalSlide.EncryptType.NoEncrypt && !m_Slide.Decrypt(password))
+                    m_Slide = new MdsFile(Directory.Exists(url) ? SlideNameParser.GetSlideNames(url).DataFileName : url);
+                    if (!m_Slide.Descypt(password))
                     {
                         throw new UnauthorizedAccessException("Wrong password: " + url);
                     }
@@ -528,8 +531,8 @@ namespace DSExporter
                     Height = m_Slide.Height;
                     TierCount = m_Slide.TierCount;
                     TierSpacing = m_Slide.TierSpacing;
-                    ScanObjective = m_Slide.ScanObjective;
-                    Scale = m_Slide.Scale;
+                    ScanObjective = m_Slide.GetScanObjective();
+                    Scale = m_Slide.GetScale();
                     BackgroundColor = m_Slide.BackgroundColor;
                 }
                 catch (Exception)
@@ -595,8 +598,42 @@ namespace DSExporter
                         return new Bitmap(image);
                     }
                 }
-                Image capture = tierIndex.HasValue ? m_Slide.Capture(scale, x, y, width, height, tierIndex.Value) : m_Slide.Capture(scale, x, y, width, height);
-                return (Bitmap)capture;
+                //与DigitalSlideFile.Capture同样取比例大于scale的最小层，画出与截图范围相交的瓦片
+                LayerInfo layer = m_Slide.GetLayer(0);
+                for (int i = 1; i < m_Slide.LayerCount && m_Slide.GetLayer(i).Scale > scale; i++)
+                {
+                    layer = m_Slide.GetLayer(i);
+                }
+                double zoom = scale / layer.Scale;
+                double left = x * layer.Scale;
+                double top = y * layer.Scale;
+                int endCol = Math.Min(layer.Cols - 1, (int)((left + width / zoom) / m_Slide.TileWidth));
+                int endRow = Math.Min(layer.Rows - 1, (int)((top + height / zoom) / m_Slide.TileHeight));
+                Bitmap capture = new Bitmap(width, height);
+                using (Graphics graphics = Graphics.FromImage(capture))
+                {
+                    graphics.Clear(Color.WhiteSmoke);
+                    graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
+                    graphics.SetClip(new RectangleF((float)(-x * scale), (float)(-y * scale), (float)(Width * scale), (float)(Height * scale)));
+                    for (int row = Math.Max(0, (int)(top / m_Slide.TileHeight)); row <= endRow; row++)
+                    {
+                        for (int col = Math.Max(0, (int)(left / m_Slide.TileWidth)); col <= endCol; col++)
+                        {
+                            byte[] data = tierIndex.HasValue ? m_Slide.GetJpeg2kToJpegTierTileData(tierIndex.Value, layer.Index, row, col) : m_Slide.GetJpeg2kToJpegTileData(layer.Index, row, col);
+                            if (data == null)
+                            {
+                                continue;
+                            }
+                            using (MemoryStream stream = new MemoryStream(data))
+                            using (Image tile = Image.FromStream(stream))
+                            {
+                                graphics.DrawImage(tile, (int)(col * m_Slide.TileWidth * zoom) - (int)(x * scale), (int)(row * m_Slide.TileHeight * zoom) - (int)(y * scale),
+                                    (int)(tile.Width * zoom), (int)(tile.Height * zoom));
+                            }
+                        }
+                    }
+                }
+                return capture;
             }
 
             public void Dispose()

@@ -39,10 +39,10 @@ namespace DSExporter.Biz
 		{            
 			SaveInfo(this.SlideGuid);
             SaveROI(RoiList);
-            string notesFilePath = System.IO.Path.Combine(m_SlidePath, "notes");
+            string notesFilePath = System.IO.Path.Combine(m_SlidePath, "Notes");
             if (File.Exists(notesFilePath))
             {
-                string destROIFilePath = Path.Combine(m_destDir, "notes");
+                string destROIFilePath = Path.Combine(m_destDir, "Notes");
                 System.IO.File.Copy(notesFilePath, destROIFilePath);
             }
 		}
@@ -74,7 +74,7 @@ namespace DSExporter.Biz
                 string roiDir = System.IO.Path.Combine(m_SlidePath, roi.LinkId);
                 if (Directory.Exists(roiDir))
                 {
-                    string roiNotesPath = Path.Combine(roiDir, "notes");
+                    string roiNotesPath = Path.Combine(roiDir, "Notes");
                     if (File.Exists(roiNotesPath))
                     {
                         string destROIDir = Path.Combine(this.m_destDir, roi.LinkId);
@@ -83,7 +83,7 @@ namespace DSExporter.Biz
                             Directory.CreateDirectory(destROIDir);
                         }
 
-                        string destNotesPath = Path.Combine(destROIDir, "notes");
+                        string destNotesPath = Path.Combine(destROIDir, "Notes");
                         File.Copy(roiNotesPath, destNotesPath, true);
                     }
 

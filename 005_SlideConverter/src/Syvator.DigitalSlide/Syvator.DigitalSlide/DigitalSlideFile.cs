@@ -1302,7 +1302,7 @@ namespace Syvator.DigitalSlide
                 {
                     Directory.CreateDirectory(thumbnailPath);
                 }
-                string thumbnailPathFilePath = CombineInDirectory(thumbnailPath, attachName);
+                string thumbnailPathFilePath = CombineInDirectory(thumbnailPath, Path.GetFileName(filePath));
                 Image image = Image.FromFile(filePath);
 
                 int targetSize = 100;
