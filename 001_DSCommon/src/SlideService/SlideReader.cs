@@ -3,6 +3,7 @@ namespace DSCommon {
     using System.ServiceModel;
     using System.Security.Cryptography.X509Certificates;
     using System.Net.Security;
+    using System.Threading;
    
     using DSCommon.SlideService;
     using Syvator.DigitalSlide;
@@ -12,7 +13,18 @@ namespace DSCommon {
 
 		    if (SlideUrl.IsNetUrl(url))
 		    {
-		        return GetNetSlide(url, imageId, password);
+		        // Mono's WCF client posts its completion to the current SynchronizationContext;
+		        // on a blocked window thread that never runs, so call the service without one
+		        SynchronizationContext context = SynchronizationContext.Current;
+		        SynchronizationContext.SetSynchronizationContext(null);
+		        try
+		        {
+		            return GetNetSlide(url, imageId, password);
+		        }
+		        finally
+		        {
+		            SynchronizationContext.SetSynchronizationContext(context);
+		        }
             }
             else
 		    {

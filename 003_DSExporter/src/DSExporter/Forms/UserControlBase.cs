@@ -223,13 +223,20 @@ namespace DSExporter.Forms
             Func<string, bool> check = delegate(string password)
             {
                 info = SlideReader.Read(url, imageId, password);
-                return info != null;
+                //没有密码时切片服务只给出加密的占位信息
+                return info != null && info.EncryptType != EncryptType.Password;
             };
             return AskPassword(slideName, check) ? info : null;
         }
 
         private bool AskPassword(string slideName, Func<string, bool> check)
         {
+            //先试命令行给出的密码
+            if (!string.IsNullOrEmpty(m_Task.DecryptPassword) && check(m_Task.DecryptPassword))
+            {
+                return true;
+            }
+
             using (DecryptForm form = new DecryptForm(slideName, check))
             {
                 if (form.ShowDialog() != DialogResult.OK)
