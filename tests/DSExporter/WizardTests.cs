@@ -6,12 +6,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
+using System.Security.Cryptography;
 using System.Windows.Forms;
 using BackEnd.Tests.Importer;
 using BackEnd.Tests.SlideLibrary;
 using DSCommon;
 using DSExporter.Forms;
 using ICSharpCode.SharpZipLib.Zip;
+using SlideServiceStub;
 using Syvator.DigitalSlide;
 using Xunit;
 
@@ -70,6 +72,16 @@ namespace BackEnd.Tests.Wizard
             return Path.Combine(m_Dir, "out", name);
         }
 
+        /// <summary>Each file and folder under a slide, files with a hash of their bytes.</summary>
+        private static string[] Snapshot(string slide)
+        {
+            using (MD5 md5 = MD5.Create())
+            {
+                return Directory.GetFileSystemEntries(slide, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+                    .Select(f => File.Exists(f) ? f + " " + Convert.ToBase64String(md5.ComputeHash(File.ReadAllBytes(f))) : f).ToArray();
+            }
+        }
+
         private static string[] Entries(string zip)
         {
             using (ZipFile file = new ZipFile(zip))
@@ -98,18 +110,29 @@ namespace BackEnd.Tests.Wizard
             WizardDriver driver = ToDisk("rbExportToImage", "").On("UcSelectExportPath", Type("txtPath", "/no/such/dir/A.jpg"))
                 .On("UcSelectExportPath", Type("txtPath", jpg));
 
+            string[] source = Snapshot(m_A);
+
             Assert.Equal(0, driver.Run("-Source=" + m_A, "-Region=100,50,500,350", "-ScanObjective=20"));
+            Assert.Equal(0, ToDisk("rbExportToImage", Out("link0.jpg")).Run("-Source=" + m_A, "-SourceImageId=0"));
+
+            Assert.Equal(source, Snapshot(m_A));
 
             Assert.Equal(new[] { Res("UcSelectExportPath_MsgSelectPath"), Res("UcSelectExportPath_MsgFileNameError"), Res("Message_Replace") }, driver.Messages);
             using (Bitmap image = new Bitmap(jpg))
             {
                 Assert.Equal(new Size(200, 150), image.Size);
             }
+            using (Bitmap image = new Bitmap(Out("link0.jpg")))
+            {
+                Assert.Equal(new Size(300, 200), image.Size);
+            }
         }
 
         [Fact]
-        public void RoiPackage_WithAndWithoutRoiImages()
+        public void RoiPackage_WithAndWithoutRoiImages_WithTheNotes()
         {
+            File.WriteAllText(Path.Combine(m_A, "Notes"), "<Annotations />");
+            File.WriteAllText(Path.Combine(m_A, "link0", "Notes"), "<Annotations />");
             foreach (bool images in new[] { true, false })
             {
                 string dsx = Out(images + ".dsx");
@@ -120,6 +143,8 @@ namespace BackEnd.Tests.Wizard
                 string[] entries = Entries(dsx);
                 Assert.Contains("A/ROI.xml", entries);
                 Assert.Equal(images, entries.Contains("A/link0/1.mds"));
+                Assert.Contains("A/Notes", entries);
+                Assert.Contains("A/link0/Notes", entries);
             }
         }
 
@@ -133,7 +158,9 @@ namespace BackEnd.Tests.Wizard
                 .On("UcSelectObjective", folder + Type("txtSlideName", "B"))
                 .On("UcSelectObjective", folder + Type("txtSlideName", "N") + (p => WizardDriver.Ctl<ComboBox>(p, "cbObjective").SelectedItem = 20));
 
-            driver.Run("-Source=" + m_A, "-Region=100,50,500,350");
+            string[] source = Snapshot(m_A);
+
+            Assert.Equal(0, driver.Run("-Source=" + m_A, "-Region=100,50,500,350"));
 
             Assert.Equal(new[] { Res("UcSelectObjective_EnterSlideName"), Res("UcSelectObjective_SlideExists") }, driver.Messages);
             string slide = Path.Combine(m_Dir, "N");
@@ -149,7 +176,9 @@ namespace BackEnd.Tests.Wizard
 
             ini.UpdateROIs(new[] { new ROI { LinkId = "link1", ID = 1, X1 = 20, Y1 = 10, X2 = 120, Y2 = 60, Lens = 20 } });
             ini.UpdateROICount(1);
-            new WizardDriver().Run("-Target=" + slide);
+            Assert.Equal(0, new WizardDriver().Run("-Target=" + slide));
+
+            Assert.Equal(source, Snapshot(m_A));
 
             using (MdsFile mds = new MdsFile(Path.Combine(slide, "link1", "1.mds")))
             {
@@ -231,18 +260,49 @@ namespace BackEnd.Tests.Wizard
         }
 
         [Fact]
-        public void EncryptedSlide_WrongPasswordRefused_RightOneExports()
+        public void EncryptedSlide_EmptyAndWrongPasswordRefused_RightOneExports_OrTheOneGiven()
         {
             string slide = TestSlides.Make(m_Dir, "E", "secret");
             string jpg = Out("E.jpg");
             WizardDriver driver = ToDisk("rbExportToImage", jpg);
+            driver.Passwords.Enqueue("");
             driver.Passwords.Enqueue("wrong");
             driver.Passwords.Enqueue("secret");
 
             Assert.Equal(0, driver.Run("-Source=" + slide, "-ScanObjective=4"));
 
-            Assert.Equal(2, driver.PasswordAsked);
-            Assert.Equal(new[] { Res("DecryptForm_PasswordError") }, driver.Messages);
+            Assert.Equal(3, driver.PasswordAsked);
+            Assert.Equal(new[] { Res("DecryptForm_PasswordError"), Res("DecryptForm_PasswordError") }, driver.Messages);
+            using (Bitmap image = new Bitmap(jpg))
+            {
+                Assert.Equal(new Size(60, 40), image.Size);
+            }
+
+            File.Delete(jpg);
+            driver = ToDisk("rbExportToImage", jpg);
+            Assert.Equal(0, driver.Run("-Source=" + slide, "-ScanObjective=4", "-Password=secret"));
+            Assert.Equal(0, driver.PasswordAsked);
+            Assert.True(File.Exists(jpg));
+        }
+
+        [Fact]
+        public void NetworkSlide_EmptyAndWrongPasswordRefused_RightOneExports()
+        {
+            string service = Path.Combine(m_Dir, "service");
+            TestSlides.Make(service, "252", "secret");
+            string jpg = Out("252.jpg");
+            WizardDriver driver = ToDisk("rbExportToImage", jpg);
+            driver.Passwords.Enqueue("");
+            driver.Passwords.Enqueue("wrong");
+            driver.Passwords.Enqueue("secret");
+            int port = WizardDriver.FreePort();
+            using (SlideServer server = new SlideServer(service, port))
+            {
+                server.Start();
+                Assert.Equal(0, driver.Run("-Source=http://127.0.0.1:" + port + "/vsproxy/slides/252?SlideID=252&TYPE=0&TICKET=1", "-ScanObjective=4"));
+            }
+
+            Assert.Equal(new[] { Res("DecryptForm_PasswordError"), Res("DecryptForm_PasswordError") }, driver.Messages);
             using (Bitmap image = new Bitmap(jpg))
             {
                 Assert.Equal(new Size(60, 40), image.Size);

@@ -99,6 +99,8 @@ namespace BackEnd.Tests.SlideLibrary
                 ds.DeleteSlideAttachment("a(1).txt");
                 Assert.Null(ds.GetSlideAttachmentPath("a(1).txt"));
                 Assert.Equal(Path.Combine(slide, "case", "a.txt"), ds.GetSlideAttachmentPath("a.txt", true));
+                ds.AddSlideAttachment("photo.bmp", TestSlides.Image(200, 200, Color.Red, ImageFormat.Bmp), true);
+                Assert.Equal(Path.Combine(slide, "case", "thumbnail", "photo_1.bmp"), ds.GetSlideAttachmentPath("photo_1.bmp", true));
 
                 ds.UpdateImageAdjustmentDocument("<Adjust Gamma=\"1.2\" />");
                 Assert.Equal("<Adjust Gamma=\"1.2\" />", ds.ReadImageAdjustmentDocument());
