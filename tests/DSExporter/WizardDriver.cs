@@ -165,16 +165,6 @@ namespace BackEnd.Tests.Wizard
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        public static void Check(UserControlBase page, string radioButton)
-        {
-            Ctl<RadioButton>(page, radioButton).Checked = true;
-        }
-
-        public static void SetText(UserControlBase page, string textBox, string text)
-        {
-            Ctl<Control>(page, textBox).Text = text;
-        }
-
         public static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
