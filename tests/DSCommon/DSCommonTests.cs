@@ -72,6 +72,7 @@ namespace BackEnd.Tests.DSCommonTests
             Assert.Equal(new Size(400, 200), sub.ImageSize);
             Assert.Equal(0.125, sub.Scale);
             Assert.Equal(new RectangleF(1025, 2010, 50, 25), sub.ScanRegion);
+            Assert.Null(SlideReader.Read(url, 5));
         }
 
         [Fact]
@@ -152,6 +153,7 @@ namespace BackEnd.Tests.DSCommonTests
             Assert.True(read.HasPicture);
 
             Assert.Equal(new Rectangle(0, 0, 600, 95), new Rectangle(-10, -5, 700, 100).CropROI(new Size(600, 400)));
+            Assert.Equal(new Rectangle(500, 350, 100, 50), new Rectangle(500, 350, 200, 100).CropROI(new Size(600, 400)));
             Assert.Throws<ArgumentException>(() => new TargetSlideInfo(Path.Combine(dir, "missing")));
         }
 

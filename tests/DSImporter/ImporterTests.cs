@@ -8,6 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using BackEnd.Tests.Wizard;
 using DSCommon;
 using DSImporter;
 using Syvator.DigitalSlide;
@@ -157,6 +159,10 @@ namespace BackEnd.Tests.Importer
             Assert.Equal(0, RunMain(args));
             Assert.Equal(2, m_Sql.Query("select ID from DSStore_Slide where Guid in ('" + g1 + "','" + g2 + "')").Count);
             Assert.Equal(4, m_Sql.Query(links).Count);
+
+            // the store down: the run fails
+            args[4] = "-ConnectionString=Data Source=127.0.0.1," + WizardDriver.FreePort() + ";User ID=dsstore;Password=dsstore;Encrypt=false;Connect Timeout=2";
+            Assert.Equal(1, RunMain(args));
         }
 
         [Fact]
@@ -197,6 +203,17 @@ namespace BackEnd.Tests.Importer
             Assert.Equal(before[0], after[0]);
             Assert.Equal(true, after[1]);
             Assert.Equal(new[] { 7, 8 }, m_Sql.Query("select CategoryID from DSStore_SlideCategory where SlideID=" + after[0] + " order by CategoryID").Select(r => Convert.ToInt32(r[0])));
+
+            // one link's order is updated, the slide's other link stays
+            object dal = typeof(DALFactory).GetMethod("CreateSlideCategory", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            dal.GetType().GetMethod("Update").Invoke(dal, new object[] { new SlideCategoryInfo { SlideID = Convert.ToInt32(after[0]), CategoryID = 7, SlideOrder = 3 } });
+            Assert.Equal(new[] { "7/3", "8/0" }, m_Sql.Query("select CategoryID, SlideOrder from DSStore_SlideCategory where SlideID=" + after[0] + " order by CategoryID").Select(r => r[0] + "/" + r[1]));
+
+            // a slide stored without a thumbnail is found by its GUID
+            string stored = Guid.NewGuid().ToString();
+            m_Sql.Query("insert into DSStore_Slide(Guid, Name, URL) values ('" + stored + "', 'F', 'elsewhere')");
+            SlideManager.AddSlideToCategories(MakeSlide(Dir("rules/F"), stored), new List<int> { 9 });
+            Assert.Single(m_Sql.Query("select c.ID from DSStore_SlideCategory c join DSStore_Slide s on s.ID=c.SlideID where c.CategoryID=9 and s.Guid='" + stored + "'"));
         }
 
         [Fact]

@@ -93,7 +93,7 @@ namespace DSCommon
 
             foreach (string s in sa)
             {
-                string[] s1 = s.Split('=');
+                string[] s1 = s.Split(new char[] { '=' }, 2);
                 if (s1 != null && s1.Length == 2)
                 {
                     string key = s1[0].ToLower();

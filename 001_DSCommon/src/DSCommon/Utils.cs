@@ -20,8 +20,8 @@ namespace DSCommon
                 szResult.Y = 0;
                 szResult.Height = subRect.Height + subRect.Y;
             }
-            szResult.Width = szResult.Width > parentSize.Width ? parentSize.Width : szResult.Width;
-            szResult.Height = szResult.Height > parentSize.Height ? parentSize.Height : szResult.Height;
+            szResult.Width = szResult.Right > parentSize.Width ? parentSize.Width - szResult.X : szResult.Width;
+            szResult.Height = szResult.Bottom > parentSize.Height ? parentSize.Height - szResult.Y : szResult.Height;
             return szResult;
         }
 

@@ -124,6 +124,11 @@ namespace DSCommon {
 			        return null;
 
 			    ImageInfo imageInfo = GetSubImage(slide.Image, imageId);
+			    if (imageInfo == null)
+			    {
+			        client.CloseSlide(slideUrl.SlideID);
+			        return null;
+			    }
 
 				si = new DSInfo();
 			    si.CreateTime = new DateTime(1970, 1, 1).AddSeconds(slide.CreateTime);

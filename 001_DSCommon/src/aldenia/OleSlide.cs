@@ -103,7 +103,7 @@ namespace DSCommon
 					new OleDbParameter("@ImgScanObjective", OleDbType.Single,8),
 					new OleDbParameter("@ImgScanRegion", OleDbType.VarChar,256),
 					new OleDbParameter("@ImgSize", OleDbType.VarChar,256),
-					new OleDbParameter("@Thumbnail",SqlDbType.Binary),
+					new OleDbParameter("@Thumbnail",OleDbType.Binary),
                     new OleDbParameter("@IsLocal",OleDbType.Boolean,1),
                     new OleDbParameter("@HasCategory",OleDbType.Boolean,1),
                     new OleDbParameter("@CreateTime", OleDbType.Date)
@@ -292,7 +292,7 @@ namespace DSCommon
             model.ImgScanObjective = DBHelper.GetDecimal(reader["ImgScanObjective"]);
             model.ImgScanRegion = reader["ImgScanRegion"].ToString();
             model.ImgSize = reader["ImgSize"].ToString();
-            model.Thumbnail = (byte[])(reader["Thumbnail"]);
+            model.Thumbnail = reader["Thumbnail"] as byte[];
             model.IsLocal = DBHelper.GetBool(reader["IsLocal"]);
             model.ImportTime = DBHelper.GetDateTime(reader["ImportTime"]);
             model.HasCategory = DBHelper.GetBool(reader["HasCategory"]);

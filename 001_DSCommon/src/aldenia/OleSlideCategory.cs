@@ -68,15 +68,15 @@ namespace DSCommon
             {
                 StringBuilder strSql = new StringBuilder();
                 strSql.Append("update DSStore_SlideCategory set ");
-                strSql.Append("CategoryID=@CategoryID, SlideOrder=@SlideOrder");
-                strSql.Append(" where SlideID=@SlideID");
+                strSql.Append("SlideOrder=@SlideOrder");
+                strSql.Append(" where SlideID=@SlideID and CategoryID=@CategoryID");
                 OleDbParameter[] parameters = {
-					new OleDbParameter("@CategoryID", OleDbType.Integer,4),
 					new OleDbParameter("@SlideOrder", OleDbType.Integer,4),
-					new OleDbParameter("@SlideID", OleDbType.Integer,4)};
-                parameters[0].Value = model.CategoryID;
-                parameters[1].Value = model.SlideOrder;
-                parameters[2].Value = model.SlideID;
+					new OleDbParameter("@SlideID", OleDbType.Integer,4),
+					new OleDbParameter("@CategoryID", OleDbType.Integer,4)};
+                parameters[0].Value = model.SlideOrder;
+                parameters[1].Value = model.SlideID;
+                parameters[2].Value = model.CategoryID;
 
                 return OleDbHelper.ExecuteNonQuery(strSql.ToString(), parameters);
             }

@@ -264,7 +264,7 @@ namespace DSCommon
             model.ImgScanObjective = DBHelper.GetDecimal(reader["ImgScanObjective"]);
             model.ImgScanRegion = reader["ImgScanRegion"].ToString();
             model.ImgSize = reader["ImgSize"].ToString();
-            model.Thumbnail = (byte[])reader["Thumbnail"];
+            model.Thumbnail = reader["Thumbnail"] as byte[];
             model.IsLocal = DBHelper.GetBool(reader["IsLocal"]);
             model.ImportTime = DBHelper.GetDateTime(reader["ImportTime"]);
             model.HasCategory = DBHelper.GetBool(reader["HasCategory"]);

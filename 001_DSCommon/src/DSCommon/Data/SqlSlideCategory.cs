@@ -70,8 +70,8 @@ namespace DSCommon
             {
                 StringBuilder strSql = new StringBuilder();
                 strSql.Append("update DSStore_SlideCategory set ");
-                strSql.Append("CategoryID=@CategoryID, SlideOrder=@SlideOrder");
-                strSql.Append(" where SlideID=@SlideID");
+                strSql.Append("SlideOrder=@SlideOrder");
+                strSql.Append(" where SlideID=@SlideID and CategoryID=@CategoryID");
                 SqlParameter[] parameters = {
 					new SqlParameter("@CategoryID", SqlDbType.Int,4),
 					new SqlParameter("@SlideOrder", SqlDbType.Int,4),

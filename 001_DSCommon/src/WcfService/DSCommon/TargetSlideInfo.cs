@@ -142,7 +142,8 @@ namespace DSCommon
             string szValue = m_SlideINI.Read(session, key);
             if (!string.IsNullOrEmpty(szValue))
             {
-                float.TryParse(szValue, out value);
+                if (!float.TryParse(szValue, out value))
+                    value = -1.0f;
             }
             return value;
         }
@@ -153,7 +154,8 @@ namespace DSCommon
             string szValueStr = m_SlideINI.Read(session, key);
             if (!string.IsNullOrEmpty(szValueStr))
             {
-                int.TryParse(szValueStr, out szValue);
+                if (!int.TryParse(szValueStr, out szValue))
+                    szValue = -1;
             }
             return szValue;
         }

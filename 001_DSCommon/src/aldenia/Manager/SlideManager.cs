@@ -20,15 +20,9 @@ namespace DSCommon
         /// <param name="categories">The categories.</param>
         public static void AddSlideToCategories(string slideUrl, IList<int> categories)
         {
-            try
-            {
-                SlideInfo slide = AddSlideToDb(slideUrl, true, false);
+            SlideInfo slide = AddSlideToDb(slideUrl, true, false);
 
-                AddSlideToCategories(slide, categories);
-            }
-            catch
-            {
-            }
+            AddSlideToCategories(slide, categories);
         }
 
         /// <summary>
@@ -37,13 +31,7 @@ namespace DSCommon
         /// <param name="slideUrl">The slide URL.</param>
         public static void AddSlideToDb(string slideUrl)
         {
-            try
-            {
-                AddSlideToDb(slideUrl, false, false);
-            }
-            catch
-            {
-            }
+            AddSlideToDb(slideUrl, false, false);
         }
 
         /// <summary>
@@ -53,13 +41,7 @@ namespace DSCommon
         /// <param name="overrideUrl">if set to <c>true</c> [override URL].</param>
         public static void AddSlideToDb(string slideUrl, bool overrideUrl)
         {
-            try
-            {
-                AddSlideToDb(slideUrl, false, overrideUrl);
-            }
-            catch
-            {
-            }
+            AddSlideToDb(slideUrl, false, overrideUrl);
         }
 
         
