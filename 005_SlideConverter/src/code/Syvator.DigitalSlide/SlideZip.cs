@@ -77,7 +77,7 @@ namespace Syvator.DigitalSlide
             string slideZipFilePath = zipFilePath;
             if(string.IsNullOrEmpty(slidePath))
             {
-                throw new ArgumentNullException(slidePath);
+                throw new ArgumentNullException("slidePath");
             }
             DirectoryInfo diSlide = new DirectoryInfo(slidePath);
             if(!diSlide.Exists)
@@ -212,6 +212,7 @@ namespace Syvator.DigitalSlide
                     else if (entry.IsFile)
                     {
                         byte[] data = new byte[BUFFER_SIZE];
+                        Directory.CreateDirectory(Path.GetDirectoryName(skipPath));
                         using (FileStream fileStream = File.Create(skipPath))
                         {
                             int readSize;
@@ -329,16 +330,19 @@ namespace Syvator.DigitalSlide
         /// </summary>
         protected bool TaskCancelled(object taskId)
         {
-            return (m_userStateToLifetime[taskId] == null);
+            lock (m_userStateToLifetime.SyncRoot)
+            {
+                return (m_userStateToLifetime[taskId] == null);
+            }
         }
 
         protected delegate void ZipSlideDelegate(Slide slideToZip, string zipFilePath, AsyncOperation asyncOp);
         public void CancelAsync(object taskId)
         {
-            AsyncOperation asyncOp = m_userStateToLifetime[taskId] as AsyncOperation;
-            if (asyncOp != null)
+            lock (m_userStateToLifetime.SyncRoot)
             {
-                lock (m_userStateToLifetime.SyncRoot)
+                AsyncOperation asyncOp = m_userStateToLifetime[taskId] as AsyncOperation;
+                if (asyncOp != null)
                 {
                     m_userStateToLifetime.Remove(taskId);
                 }
@@ -423,6 +427,10 @@ namespace Syvator.DigitalSlide
                 // 释放资源
                 if (zipStream != null) { zipStream.Dispose(); }
                 bool isCancelled = TaskCancelled(asyncOp.UserSuppliedState);
+                lock (m_userStateToLifetime.SyncRoot)
+                {
+                    m_userStateToLifetime.Remove(asyncOp.UserSuppliedState);
+                }
                 ZipAsyncCompletedEventArgs e = new ZipAsyncCompletedEventArgs(completeException, isCancelled, asyncOp.UserSuppliedState);
                 e.ZipSlidePath = zipFilePath;
                 // 触发压缩完成事件
@@ -541,6 +549,7 @@ namespace Syvator.DigitalSlide
                         if (TaskCancelled(asyncOp.UserSuppliedState)) { break; }
 
                     }//end foreach(文件)
+                    if (TaskCancelled(asyncOp.UserSuppliedState)) { break; }
                 }//end foreach
                 zipStream.Finish();
                 zipStream.Close();
@@ -554,6 +563,10 @@ namespace Syvator.DigitalSlide
                 // 释放资源
                 if (zipStream != null) { zipStream.Dispose(); }
                 bool isCancelled = TaskCancelled(asyncOp.UserSuppliedState);
+                lock (m_userStateToLifetime.SyncRoot)
+                {
+                    m_userStateToLifetime.Remove(asyncOp.UserSuppliedState);
+                }
                 ZipAsyncCompletedEventArgs e = new ZipAsyncCompletedEventArgs(completeException, isCancelled, asyncOp.UserSuppliedState);
                 e.ZipSlidePath = zipFilePath;
                 // 触发压缩完成事件
@@ -629,6 +642,10 @@ namespace Syvator.DigitalSlide
                 // 释放资源
                 if (zipStream != null) { zipStream.Dispose(); }
                 bool isCancelled = TaskCancelled(asyncOp.UserSuppliedState);
+                lock (m_userStateToLifetime.SyncRoot)
+                {
+                    m_userStateToLifetime.Remove(asyncOp.UserSuppliedState);
+                }
                 ZipAsyncCompletedEventArgs e = new ZipAsyncCompletedEventArgs(completeException, isCancelled, asyncOp.UserSuppliedState);
                 asyncOp.PostOperationCompleted(OnUnZipCompletedDelegate, e);
             }
