@@ -27,6 +27,8 @@ namespace BackEnd.Tests.Wizard
         public int PasswordAsked;
         /// <summary>Called once the first page is loaded; return true to close the wizard there.</summary>
         public Func<UserControlBase, bool> Inspect;
+        /// <summary>The page type on which the wizard's Cancel is clicked, once.</summary>
+        public string CancelOn;
 
         /// <summary>Adds a step for the page type: the n-th step runs at the n-th time Next is tried there.</summary>
         public WizardDriver On(string page, Action<UserControlBase> step)
@@ -102,7 +104,17 @@ namespace BackEnd.Tests.Wizard
                                         continue;
                                     }
                                 }
-                                if (m_Steps.TryGetValue(page.GetType().Name, out List<Action<UserControlBase>> steps) && tried < steps.Count)
+                                if (page.GetType().Name == CancelOn)
+                                {
+                                    CancelOn = null;
+                                    acting = true;
+                                    wizard.BeginInvoke(new Action(() =>
+                                    {
+                                        Ctl<Button>(wizard, "btnCancel").PerformClick();
+                                        acting = false;
+                                    }));
+                                }
+                                else if (m_Steps.TryGetValue(page.GetType().Name, out List<Action<UserControlBase>> steps) && tried < steps.Count)
                                 {
                                     // posted, so that the message boxes Next may show run their loop outside this tick
                                     acting = true;

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Security.Cryptography;
+using System.Threading;
 using System.Windows.Forms;
 using BackEnd.Tests.Importer;
 using BackEnd.Tests.SlideLibrary;
@@ -96,10 +97,25 @@ namespace BackEnd.Tests.Wizard
             Assert.Equal(0, ToDisk("rbExportToZip", Out("A.ds")).Run("-Source=" + m_A));
             Assert.Contains("A/1.mds", Entries(Out("A.ds")));
 
+            // C is a copy of B, with B's GUID
+            string c = Path.Combine(m_Dir, "C");
+            Directory.CreateDirectory(c);
+            foreach (string file in Directory.GetFiles(m_B))
+            {
+                File.Copy(file, Path.Combine(c, Path.GetFileName(file)));
+            }
             string batch = Path.Combine(m_Dir, "batch");
             Directory.CreateDirectory(batch);
-            Assert.Equal(0, ToDisk("rbExportToZip", batch).Run("-Source=" + m_A + ";" + m_B));
-            Assert.Equal(new[] { "A.ds", "B.ds" }, Directory.GetFiles(batch).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(0, ToDisk("rbExportToZip", batch).Run("-Source=" + m_A + ";" + m_B + ";" + c));
+            Assert.Equal(new[] { "A.ds", "B.ds", "C.ds" }, Directory.GetFiles(batch).Select(Path.GetFileName).OrderBy(n => n));
+
+            // a package that cannot be written fails the batch
+            string failed = Path.Combine(m_Dir, "failed");
+            Directory.CreateDirectory(Path.Combine(failed, "B.ds"));
+            WizardDriver driver = ToDisk("rbExportToZip", failed);
+            Assert.Equal(1, driver.Run("-Source=" + m_A + ";" + m_B));
+            Assert.True(File.Exists(Path.Combine(failed, "A.ds")));
+            Assert.Contains(m_B, driver.Messages.Single());
         }
 
         [Fact]
@@ -113,7 +129,7 @@ namespace BackEnd.Tests.Wizard
             string[] source = Snapshot(m_A);
 
             Assert.Equal(0, driver.Run("-Source=" + m_A, "-Region=100,50,500,350", "-ScanObjective=20"));
-            Assert.Equal(0, ToDisk("rbExportToImage", Out("link0.jpg")).Run("-Source=" + m_A, "-SourceImageId=0"));
+            Assert.Equal(0, ToDisk("rbExportToImage", Out("link0.jpg")).Run("-SourceImageId=0", "-Source=" + m_A));
 
             Assert.Equal(source, Snapshot(m_A));
 
@@ -126,6 +142,20 @@ namespace BackEnd.Tests.Wizard
             {
                 Assert.Equal(new Size(300, 200), image.Size);
             }
+        }
+
+        [Fact]
+        public void BatchToImages_CancelledOnItsExportingPage()
+        {
+            string[] slides = Enumerable.Range(0, 8).Select(i => TestSlides.Make(m_Dir, "J" + i, null, TileFormat.TF_RGB24BITS_J2K_STREAM)).ToArray();
+            string folder = Out("cancelled");
+            Directory.CreateDirectory(folder);
+            WizardDriver driver = ToDisk("rbExportToImage", folder);
+            driver.CancelOn = "UcExportingImage";
+
+            Assert.Equal(1, driver.Run("-Source=" + string.Join(";", slides)));
+
+            Assert.False(File.Exists(Path.Combine(folder, "J7.jpg")));
         }
 
         [Fact]
@@ -185,6 +215,24 @@ namespace BackEnd.Tests.Wizard
                 Assert.Equal(new Size(100, 50), new Size(mds.Width, mds.Height));
             }
             Assert.True(new SlideINI(Path.Combine(slide, "info.ini")).ReadROI("link1", 1).HasPicture);
+        }
+
+        [Fact]
+        public void NewSlideRois_CancelledOnTheirExportingPage()
+        {
+            string source = TestSlides.Make(m_Dir, "J", null, TileFormat.TF_RGB24BITS_J2K_STREAM);
+            string slide = Path.Combine(m_Dir, "NJ");
+            Directory.CreateDirectory(slide);
+            TargetSlideInfo.CreateInfoINI(SlideReader.Read(source, -1), slide, Rectangle.Empty, 40, false);
+            SlideINI ini = new SlideINI(Path.Combine(slide, "info.ini"));
+            ini.UpdateROIs(Enumerable.Range(1, 12).Select(i => new ROI { LinkId = "link" + i, ID = i, X1 = 0, Y1 = 0, X2 = 400, Y2 = 300, Lens = 40 }).ToArray());
+            ini.UpdateROICount(12);
+
+            Assert.Equal(1, new WizardDriver { CancelOn = "UcExportNewSlideToROI" }.Run("-Target=" + slide));
+
+            // the export in the background ends with the region it was on
+            Thread.Sleep(3000);
+            Assert.False(File.Exists(Path.Combine(slide, "link12", "1.mds")));
         }
 
         [Fact]

@@ -37,8 +37,11 @@ namespace DSExporter.Forms
 
         public override void Cancel()
         {
-            bgwExportSlide.CancelAsync();
-            base.Cancel();
+            if (MsgBox.ShowQuestion(Properties.Resources.CancelMsg))
+            {
+                bgwExportSlide.CancelAsync();
+                CloseForm();
+            }
         }
 
         private void ExportToROIs()
@@ -66,6 +69,10 @@ namespace DSExporter.Forms
             }
             foreach (ROI roi in rois)
             {
+                if (bgwExportSlide.CancellationPending)
+                {
+                    break;
+                }
                 ExportROI(targetSlide, roi);
                 m_ExportingIndex++;
             }
@@ -117,11 +124,12 @@ namespace DSExporter.Forms
         private void bgwExportSlide_DoWork(object sender, DoWorkEventArgs e)
         {
             ExportToROIs();
+            e.Cancel = bgwExportSlide.CancellationPending;
         }
 
         private void bgwExportSlide_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Error == null && m_ErrorList.Count == 0)
+            if (e.Error == null && !e.Cancelled && m_ErrorList.Count == 0)
             {
                 ExportResult.Result = ReturnFlags.Success;
             }

@@ -82,8 +82,10 @@ namespace DSExporter.Forms
                     message.Attachments.Add(new Attachment(filePath));
                 }
 
-                SmtpClient client = new SmtpClient(server, port);
-                client.Send(message);
+                using (SmtpClient client = new SmtpClient(server, port))
+                {
+                    client.Send(message);
+                }
             }
         }
     }

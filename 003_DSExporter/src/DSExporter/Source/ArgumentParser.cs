@@ -34,13 +34,13 @@ namespace DSExporter
 		/// 找到指定名称的参数
 		/// </summary>
 		/// <param name="key">参数名</param>
-		/// <returns>以指定名称开头的参数列表,找不到时为空列表</returns>
+		/// <returns>名称为指定名称（其后为=或结束）的参数列表,找不到时为空列表</returns>
 		private List<string> GetArgument(string key)
 		{
 			List<string> results = new List<string>();
 			foreach (string arg in m_Args)
 			{
-				if (arg.StartsWith(key, StringComparison.InvariantCultureIgnoreCase))
+				if (arg.StartsWith(key, StringComparison.InvariantCultureIgnoreCase) && (arg.Length == key.Length || arg[key.Length] == '='))
 				{
 					results.Add(arg);
 				}
@@ -56,7 +56,7 @@ namespace DSExporter
 		/// <returns>字符串型参数值</returns>
 		private string GetArgValue(string arg)
 		{
-			arg.Trim();
+			arg = arg.Trim();
 			int equalCharIndex = arg.IndexOf('=');
 			string value = arg.Substring(equalCharIndex + 1);
 			return RemoveQuotation(value);

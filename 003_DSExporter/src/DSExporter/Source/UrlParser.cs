@@ -10,12 +10,11 @@ namespace DSExporter
 	{
 		public static ServerInfo TryParse(string url,out int slideId)
 		{
-			string tempUrl = url.ToLower();
 			ServerInfo si = null;
 			  
 			try
 			{
-				SlideUrl surl = new SlideUrl(tempUrl);
+				SlideUrl surl = new SlideUrl(url);
 
 				si = new ServerInfo();
 				si.ServerName = surl.Server;

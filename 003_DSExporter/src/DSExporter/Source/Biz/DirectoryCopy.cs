@@ -9,11 +9,11 @@ namespace DSExporter.Biz
 		public static void Copy(string sourceDirName, string destDirName, bool copySubDirs)
 		{
 			DirectoryInfo dir = new DirectoryInfo(sourceDirName);
-			DirectoryInfo[] dirs = dir.GetDirectories();
 			if (!dir.Exists)
 			{
 				throw new DirectoryNotFoundException("Source directory does not exist or could not be found: " + sourceDirName);
 			}
+			DirectoryInfo[] dirs = dir.GetDirectories();
 
 			if (!Directory.Exists(destDirName))
 			{

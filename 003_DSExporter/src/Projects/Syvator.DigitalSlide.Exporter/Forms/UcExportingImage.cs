@@ -75,6 +75,10 @@ namespace DSExporter.Forms
             int count = m_Task.SourcePathes.Length;
             for (m_exportingIndex = 0; m_exportingIndex < count; m_exportingIndex++)
             {
+                if (bgwExportImage.CancellationPending)
+                {
+                    break;
+                }
                 string slidePath = m_Task.SourcePathes[m_exportingIndex];
                 try
                 {
@@ -202,6 +206,7 @@ namespace DSExporter.Forms
         protected void bgwExportImage_DoWork(object sender, DoWorkEventArgs e)
         {
             ExportSlides();
+            e.Cancel = bgwExportImage.CancellationPending;
         }
 
         protected virtual void bgwExportImage_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -210,9 +215,16 @@ namespace DSExporter.Forms
 
         protected virtual void bgwExportImage_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (m_Task.TaskType == ExportTaskType.SaveToDisk)
+            if (e.Cancelled)
             {
-                ExportResult.Result = ReturnFlags.Success;
+                CloseForm();
+            }
+            else if (m_Task.TaskType == ExportTaskType.SaveToDisk)
+            {
+                if (m_ErrorList.Count == 0)
+                {
+                    ExportResult.Result = ReturnFlags.Success;
+                }
                 CloseForm();
             }
             else

@@ -92,7 +92,10 @@ namespace DSExporter.Forms
             {
                 if (m_Task.TaskType == ExportTaskType.SaveToDisk)
                 {
-                    ExportResult.Result = ReturnFlags.Success;
+                    if (m_ErrorList.Count == 0)
+                    {
+                        ExportResult.Result = ReturnFlags.Success;
+                    }
                     CloseForm();
                 }
                 else
@@ -118,6 +121,7 @@ namespace DSExporter.Forms
             {
                 ExportResult.Result = ReturnFlags.Failed;
                 CloseForm();
+                return;
             }
 
             if (e.Error != null)
