@@ -9,6 +9,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using BackEnd.Tests.Wizard;
 using DSCommon;
 using DSImporter;
@@ -217,12 +219,33 @@ namespace BackEnd.Tests.Importer
         }
 
         [Fact]
+        public void CancelStopsAddingSlides()
+        {
+            string[] guids = Enumerable.Range(0, 10).Select(i => Guid.NewGuid().ToString()).ToArray();
+            for (int i = 0; i < guids.Length; i++)
+            {
+                MakeSlide(Dir("many/S" + i), guids[i]);
+            }
+            DALFactory.ConnectionString = m_Sql.ConnectionString;
+            Result.ImportResult = ReturnFlags.Failed;
+            AddSlideForm form = new AddSlideForm(new ArgumentParser(new[] { "-Source=" + Dir("many") }).Parse());
+            // Cancel as soon as the form has started adding
+            form.Load += (s, e) => typeof(AddSlideForm).GetMethod("btnCancel_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, e });
+
+            Application.Run(form);
+
+            Thread.Sleep(2000);
+            Assert.True(m_Sql.Query("select ID from DSStore_Slide where Guid in ('" + string.Join("','", guids) + "')").Count < guids.Length);
+            Assert.Equal(ReturnFlags.Failed, Result.ImportResult);
+        }
+
+        [Fact]
         public void ArgumentParserOnMissingAndOddArguments()
         {
             Assert.Equal(DbType.Unknown, new ArgumentParser(new[] { "-Source=x" }).GetDbType());
             Assert.Equal(DbType.Access, new ArgumentParser(new[] { "-dbtype=0" }).GetDbType());
             Assert.Throws<FormatException>(() => new ArgumentParser(new[] { "-DbType=" }).GetDbType());
-            Assert.Throws<ArgumentOutOfRangeException>(() => new ArgumentParser(new[] { "-Target=x" }).Parse());
+            Assert.Empty(new ArgumentParser(new[] { "-Target=x" }).Parse().SlideUrls);
 
             ImportArgument arg = new ArgumentParser(new[] { "-Source=\"a\";;b;\"\"", "-Category=x", "-Category=4", "-OverrideURL=yes", "-Target=" }).Parse();
             Assert.Equal(ImportType.AddSlides, arg.Type);

@@ -32,7 +32,11 @@ namespace DSImporter
                 DALFactory.ConnectionString = arg.ConnectionString;
 
             if (arg.Type == ImportType.UnZip)
-                Application.Run(new ImportingForm(arg.SlideUrls[0], arg.DestPath));
+            {
+                // 没有 -Source 时没有要解压的包，以失败退出
+                if (arg.SlideUrls.Length > 0)
+                    Application.Run(new ImportingForm(arg.SlideUrls[0], arg.DestPath));
+            }
             else
                 Application.Run(new AddSlideForm(arg));
 

@@ -64,6 +64,7 @@ namespace DSImporter
             // bgwAddSlide
             // 
             this.bgwAddSlide.WorkerReportsProgress = true;
+            this.bgwAddSlide.WorkerSupportsCancellation = true;
             this.bgwAddSlide.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwAddSlide_DoWork);
             this.bgwAddSlide.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bgwAddSlide_RunWorkerCompleted);
             this.bgwAddSlide.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.bgwAddSlide_ProgressChanged);

@@ -31,6 +31,7 @@ namespace DSImporter
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
+            bgwAddSlide.CancelAsync();
             Close();
         }
 
@@ -41,6 +42,11 @@ namespace DSImporter
 
             for (int i = 0; i < m_SlideUrls.Length; i++)
             {
+                if (bgwAddSlide.CancellationPending)
+                {
+                    e.Cancel = true;
+                    return;
+                }
                 string item = m_SlideUrls[i];
 
                 if (m_arg.Categories != null && m_arg.Categories.Count > 0)
@@ -65,7 +71,7 @@ namespace DSImporter
         // Processing completed
         private void bgwAddSlide_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Error == null)
+            if (e.Error == null && !e.Cancelled)
                 Result.ImportResult = ReturnFlags.Success;
 
             Close();

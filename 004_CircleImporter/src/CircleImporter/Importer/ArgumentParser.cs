@@ -30,7 +30,7 @@ namespace DSImporter
         private string[] GetSlideUrls()
         {
             List<string> args = GetArgument("-Source");
-            string arg = GetArgValue(args[0]);
+            string arg = args.Count > 0 ? GetArgValue(args[0]) : string.Empty;
             string[] urls = SplitUrls(arg);
 
             return urls;
