@@ -44,7 +44,7 @@ namespace Syvator.DigitalSlide
             // ndpi和svs有效切片搜索
             var svsndial =
                     from f in Directory.EnumerateFiles(dir.FullName, "*.*", SearchOption.TopDirectoryOnly)
-                    where f.EndsWith(".svs") || f.EndsWith(".ndpi")
+                    where f.EndsWith(".svs", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".ndpi", StringComparison.OrdinalIgnoreCase)
                     select f;
 
             var slides = svsndial.ToArray();
@@ -65,7 +65,12 @@ namespace Syvator.DigitalSlide
                 DirectoryInfo[] subDirs = dir.GetDirectories();
                 foreach (DirectoryInfo subDir in subDirs)
                 {
-                    RecursiveGetSubSlides(subDir, slideList);
+                    //子文件夹读不了时跳过它，接着找其余的
+                    try
+                    {
+                        RecursiveGetSubSlides(subDir, slideList);
+                    }
+                    catch { }
                 }
             }
             catch { }

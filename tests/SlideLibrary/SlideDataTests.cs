@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Syvator.DigitalSlide;
 using Xunit;
 
@@ -73,7 +75,10 @@ namespace BackEnd.Tests.SlideLibrary
                 Assert.IsType<RectangleAnnoation>(read);
                 Assert.Equal("区域", read.Name);
                 Assert.Equal(new RectangleF(10, 20, 30, 40), read.Region);
-                Assert.Contains("GUID=\"a1\"", ds.ReadAnnotationDocument());
+                string document = ds.ReadAnnotationDocument();
+                Assert.Contains("GUID=\"a1\"", document);
+                ds.UpdateAnnotationDocument("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n" + document);
+                Assert.Equal("区域", Assert.Single(ds.Annotations).Name);
                 ds.UpdateAnnotationDocument("<Annotations Unit=\"um\" Scale=\"0.25\" />");
                 Assert.Empty(ds.Annotations);
             }
@@ -83,7 +88,8 @@ namespace BackEnd.Tests.SlideLibrary
         public void SideFilesAreKeptInTheSlideFolder()
         {
             string slide = TestSlides.Make(TestSlides.NewDir(), "side");
-            File.WriteAllBytes(Path.Combine(slide, "slide.jpg"), TestSlides.Image(300, 100, Color.Red, ImageFormat.Jpeg));
+            byte[] profile = HuffmanTablesFirst(TestSlides.Image(300, 100, Color.Red, ImageFormat.Jpeg));
+            File.WriteAllBytes(Path.Combine(slide, "slide.jpg"), profile);
             using (DigitalSlideFile ds = new DigitalSlideFile(slide))
             {
                 ds.UpdateVoiceFile("v1.wav", new byte[] { 1, 2, 3 });
@@ -95,7 +101,12 @@ namespace BackEnd.Tests.SlideLibrary
                 ds.AddSlideAttachment("报告.txt", new byte[] { 9 }, true);
                 ds.AddSlideAttachment("a.txt", new byte[] { 9 }, false);
                 ds.AddSlideAttachment("a.txt", new byte[] { 9 }, false);
-                Assert.Equal(new[] { "a(1).txt", "a.txt", "报告_1.txt", "报告_2.txt" }, ds.GetSlideAttachmentNames().OrderBy(n => n, StringComparer.Ordinal).ToArray());
+                Assert.True(Task.Run(() =>
+                {
+                    ds.AddSlideAttachment("scan", new byte[] { 9 }, true);
+                    ds.AddSlideAttachment("scan", new byte[] { 9 }, true);
+                }).Wait(10000));
+                Assert.Equal(new[] { "a(1).txt", "a.txt", "scan_1", "scan_2", "报告_1.txt", "报告_2.txt" }, ds.GetSlideAttachmentNames().OrderBy(n => n, StringComparer.Ordinal).ToArray());
                 ds.DeleteSlideAttachment("a(1).txt");
                 Assert.Null(ds.GetSlideAttachmentPath("a(1).txt"));
                 Assert.Equal(Path.Combine(slide, "case", "a.txt"), ds.GetSlideAttachmentPath("a.txt", true));
@@ -105,11 +116,27 @@ namespace BackEnd.Tests.SlideLibrary
                 ds.UpdateImageAdjustmentDocument("<Adjust Gamma=\"1.2\" />");
                 Assert.Equal("<Adjust Gamma=\"1.2\" />", ds.ReadImageAdjustmentDocument());
 
-                using (Image profile = Image.FromStream(new MemoryStream(ds.GetProfileImage(Orientation.Vertical, 50))))
-                    Assert.Equal(new Size(16, 50), profile.Size);
+                using (Image image = Image.FromStream(new MemoryStream(ds.GetProfileImage(Orientation.Vertical, 50))))
+                    Assert.Equal(new Size(16, 50), image.Size);
+                Assert.Equal(profile, ds.GetProfileImage(Orientation.Original, 1000, 1000));
                 TestSlides.AssertNear(Color.Green, TestSlides.CenterColor(ds.GetMacroImage()));
                 TestSlides.AssertNear(Color.Yellow, TestSlides.CenterColor(ds.GetLabelImage()));
             }
+        }
+
+        /// <summary>The JPEG with its Huffman tables (DHT segments) moved before its frame header.</summary>
+        private static byte[] HuffmanTablesFirst(byte[] jpeg)
+        {
+            List<byte[]> segments = new List<byte[]>();
+            int pos = 2;
+            while (jpeg[pos + 1] != 0xDA)
+            {
+                int length = (jpeg[pos + 2] << 8) | jpeg[pos + 3];
+                segments.Add(jpeg.Skip(pos).Take(length + 2).ToArray());
+                pos += length + 2;
+            }
+            IEnumerable<byte[]> tablesFirst = segments.Where(s => s[1] == 0xC4).Concat(segments.Where(s => s[1] != 0xC4));
+            return jpeg.Take(2).Concat(tablesFirst.SelectMany(s => s)).Concat(jpeg.Skip(pos)).ToArray();
         }
 
         [Fact]

@@ -75,15 +75,12 @@ namespace Syvator.DigitalSlide
                         case 0xc1:
                         case 0xc2:
                         case 0xc3:
-                        case 0xc4:
                         case 0xc5:
                         case 0xc6:
                         case 0xc7:
-                        case 0xc8:
                         case 0xc9:
                         case 0xca:
                         case 0xcb:
-                        case 0xcc:
                         case 0xcd:
                         case 0xce:
                         case 0xcf:
@@ -97,6 +94,10 @@ namespace Syvator.DigitalSlide
                             width = ReadBEUshort(rdr);
                             imageSize = new Size(width, height);//返回值
                             return imageSize;
+                        case 0xc4:
+                        case 0xc8:
+                        case 0xcc:
+                            //霍夫曼表、JPG扩展与算术编码表不是帧头，同其他分段一样跳过
                         default:
                             //0xff
                             if (data1 == 0xff)

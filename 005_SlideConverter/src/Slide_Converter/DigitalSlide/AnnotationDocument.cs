@@ -42,7 +42,7 @@ namespace Syvator.DigitalSlide
         public Annotation[] GetAllAnnotations()
         {
             List<Annotation> annos = new List<Annotation>();
-            XmlNode rootNode=m_xmlDoc.FirstChild;
+            XmlNode rootNode=m_xmlDoc.DocumentElement;
             this.Unit = rootNode.Attributes["Unit"].Value;
             this.Scale = (float)float.Parse(rootNode.Attributes["Scale"].Value);
 
@@ -65,7 +65,7 @@ namespace Syvator.DigitalSlide
         /// <param name="annotations">标注数组(关键字GUID)</param>
         public void SaveAnnotations(IList<Annotation> annotations)
         {
-            XmlNode rootNode = m_xmlDoc.FirstChild;
+            XmlNode rootNode = m_xmlDoc.DocumentElement;
             //保存文件根节点属性
             XmlAttribute[] attrArr = new XmlAttribute[rootNode.Attributes.Count];
             rootNode.Attributes.CopyTo(attrArr, 0);

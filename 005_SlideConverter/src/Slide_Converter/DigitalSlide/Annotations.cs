@@ -281,6 +281,8 @@ namespace Syvator.DigitalSlide
 
             this.Font = new System.Drawing.Font(fontFamily, fontSize,fontStyle);
 
+            this.Visible = annotationElement.GetAttribute("Visible") != "0";
+
             XmlNode MeasurementA = annotationElement.Attributes.GetNamedItem("Measurement");
             if (MeasurementA != null)
             {
@@ -294,12 +296,12 @@ namespace Syvator.DigitalSlide
             XmlElement metdataNode = annotationElement["Metadata"];
             Name = metdataNode.GetAttribute("Name");
             Description = metdataNode.GetAttribute("Detail");
-            Scale =Single.Parse(metdataNode.GetAttribute("Scale"));
+            Scale =String.IsNullOrEmpty(metdataNode.GetAttribute("Scale")) ? 0 :Single.Parse(metdataNode.GetAttribute("Scale"));
             Scale = CorrectScale(Scale);
 
-            Radius =String.IsNullOrEmpty(metdataNode.GetAttribute("Radius")) ? 0 :Single.Parse(metdataNode.GetAttribute("Radius"));
-            ArcLength = String.IsNullOrEmpty(metdataNode.GetAttribute("ArcLength")) ? 0 :Single.Parse(metdataNode.GetAttribute("ArcLength"));
-            Angle =String.IsNullOrEmpty(metdataNode.GetAttribute("Angle")) ? 0 : Single.Parse(metdataNode.GetAttribute("Angle"));
+            Radius =String.IsNullOrEmpty(metdataNode.GetAttribute("Radius")) ? 0 :Double.Parse(metdataNode.GetAttribute("Radius"));
+            ArcLength = String.IsNullOrEmpty(metdataNode.GetAttribute("ArcLength")) ? 0 :Double.Parse(metdataNode.GetAttribute("ArcLength"));
+            Angle =String.IsNullOrEmpty(metdataNode.GetAttribute("Angle")) ? 0 : Double.Parse(metdataNode.GetAttribute("Angle"));
             Path = metdataNode.GetAttribute("Path");
 
             ReadPoints(annotationElement);

@@ -491,11 +491,10 @@ namespace Syvator.DigitalSlide
         /// <returns></returns>
         private Bitmap BufferToImage(byte[] buffer)
         {
-            using (MemoryStream ms = new MemoryStream(buffer))
-            {
-                Bitmap tileImage = new Bitmap(ms);
-                return tileImage;
-            }
+            //GDI+在位图的生命期内读取其流，流不能先关闭
+            MemoryStream ms = new MemoryStream(buffer);
+            Bitmap tileImage = new Bitmap(ms);
+            return tileImage;
         }
         /// <summary>
         /// 根据比例获取切片层
@@ -875,6 +874,7 @@ namespace Syvator.DigitalSlide
             {
                 string jpgFile = Path.Combine(m_NameInfo.SlideDataDir, "1.jpg");
                 thumbImage.Save(jpgFile, ImageFormat.Jpeg);
+                thumbImage.Dispose();
                 return File.ReadAllBytes(jpgFile);
             }
             return null;
@@ -1250,6 +1250,10 @@ namespace Syvator.DigitalSlide
                 if (dotIndex > 0)
                 {
                     attachName = attachName.Substring(0, dotIndex) + "_{0}" + attachName.Substring(dotIndex, attachName.Length - dotIndex);
+                }
+                else
+                {
+                    attachName = attachName + "_{0}";
                 }
 
                 filePath = CombineInDirectory(m_NameInfo.CaseDirName, String.Format(attachName, 1));

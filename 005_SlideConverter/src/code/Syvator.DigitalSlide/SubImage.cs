@@ -214,6 +214,7 @@ namespace Syvator.DigitalSlide
             if (m_MdsFile != null)
             {
                 m_MdsFile.Dispose();
+                m_MdsFile = null;
                 m_disposed = true;
             }
         }
