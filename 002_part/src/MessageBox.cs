@@ -58,7 +58,7 @@ namespace Syvator.Utils {
             string clientScript = string.Empty;
             string applicationPath = string.Empty;
             if (redirectUrl.IndexOf('?') > 0) {
-                string[] redirectUrlArr = redirectUrl.Split('?');
+                string[] redirectUrlArr = redirectUrl.Split(new char[] { '?' }, 2);
                 applicationPath = System.Web.VirtualPathUtility.ToAbsolute(redirectUrlArr[0]) + "?" + redirectUrlArr[1];
             } else {
                 applicationPath = System.Web.VirtualPathUtility.ToAbsolute(redirectUrl);
@@ -102,7 +102,7 @@ namespace Syvator.Utils {
 
             string applicationPath = string.Empty;
             if (redirectUrl.IndexOf('?') > 0) {
-                string[] redirectUrlArr = redirectUrl.Split('?');
+                string[] redirectUrlArr = redirectUrl.Split(new char[] { '?' }, 2);
                 applicationPath = System.Web.VirtualPathUtility.ToAbsolute(redirectUrlArr[0]) + "?" + redirectUrlArr[1];
             } else {
                 applicationPath = System.Web.VirtualPathUtility.ToAbsolute(redirectUrl);

@@ -10,7 +10,7 @@ namespace Syvator.Utils {
     /// </summary>
     public class ValidateHelper {
 
-        private static Regex m_EmailRegex = new System.Text.RegularExpressions.Regex(@"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$",
+        private static Regex m_EmailRegex = new System.Text.RegularExpressions.Regex(@"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,}|[0-9]{1,3})(\]?)$",
             RegexOptions.IgnoreCase | RegexOptions.Compiled);   
 
         /// <summary>
