@@ -143,6 +143,7 @@ namespace BackEnd.Tests.Importer
         {
             string g1 = Guid.NewGuid().ToString(), g2 = Guid.NewGuid().ToString();
             string a = MakeSlide(Dir("store/A"), g1), b = MakeSlide(Dir("store/sub/B"), g2);
+            File.Delete(Path.Combine(b, "1.jpg"));
             string[] args = { "-Source=" + Dir("store") + ";", "-Category=3", "-Category=5", "-DbType=1", "-ConnectionString=\"" + m_Sql.ConnectionString + "\"" };
 
             Assert.Equal(0, RunMain(args));

@@ -887,6 +887,12 @@ namespace Syvator.DigitalSlide
         {
             if (maxWidth <= 0 && maxHeight <= 0)
                 throw new ArgumentOutOfRangeException();
+            //只读了info.ini时（未打开MDS文件），缩略图的图像层要从MDS文件读
+            if (m_MdsFile == null)
+            {
+                OpenMdsFile(m_NameInfo.DataFileName);
+                m_Layers = null;
+            }
             Bitmap thumbnail = null;
             LayerInfo thumbnailLayer = GetThumbnailLayer(maxWidth, maxHeight);
 
