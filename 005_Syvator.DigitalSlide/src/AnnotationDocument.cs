@@ -44,7 +44,7 @@ namespace Syvator.DigitalSlide
             List<Annotation> annos = new List<Annotation>();
             XmlNode rootNode=m_xmlDoc.DocumentElement;
             this.Unit = rootNode.Attributes["Unit"].Value;
-            this.Scale = (float)float.Parse(rootNode.Attributes["Scale"].Value);
+            this.Scale = float.Parse(rootNode.Attributes["Scale"].Value);
 
             XmlNodeList annotationNodes = m_xmlDoc.GetElementsByTagName("Annotation");
             if (annotationNodes != null)

@@ -259,8 +259,8 @@ namespace Syvator.DigitalSlide
 
             LineWidth = Int32.Parse(annotationElement.GetAttribute("Width"));
             string fontFamily = annotationElement.GetAttribute("FontFamily");
-            string FontSize=annotationElement.GetAttribute("FontSize");
-            float fontSize = float.Parse(String.IsNullOrEmpty(FontSize)?"12":FontSize);
+            string fontSizeText=annotationElement.GetAttribute("FontSize");
+            float fontSize = float.Parse(String.IsNullOrEmpty(fontSizeText)?"12":fontSizeText);
 
             System.Drawing.FontStyle fontStyle = FontStyle.Regular;
             bool u = annotationElement.GetAttribute("FontUnderline") == "1";
@@ -283,8 +283,8 @@ namespace Syvator.DigitalSlide
 
             this.Visible = annotationElement.GetAttribute("Visible") != "0";
 
-            XmlNode MeasurementA = annotationElement.Attributes.GetNamedItem("Measurement");
-            if (MeasurementA != null)
+            XmlNode measurementAttribute = annotationElement.Attributes.GetNamedItem("Measurement");
+            if (measurementAttribute != null)
             {
                 this.Measurement = annotationElement.GetAttribute("Measurement")=="1";
             }
@@ -293,16 +293,16 @@ namespace Syvator.DigitalSlide
                 this.Measurement = false;
             }
 
-            XmlElement metdataNode = annotationElement["Metadata"];
-            Name = metdataNode.GetAttribute("Name");
-            Description = metdataNode.GetAttribute("Detail");
-            Scale =String.IsNullOrEmpty(metdataNode.GetAttribute("Scale")) ? 0 :Single.Parse(metdataNode.GetAttribute("Scale"));
+            XmlElement metadataNode = annotationElement["Metadata"];
+            Name = metadataNode.GetAttribute("Name");
+            Description = metadataNode.GetAttribute("Detail");
+            Scale =String.IsNullOrEmpty(metadataNode.GetAttribute("Scale")) ? 0 :Single.Parse(metadataNode.GetAttribute("Scale"));
             Scale = CorrectScale(Scale);
 
-            Radius =String.IsNullOrEmpty(metdataNode.GetAttribute("Radius")) ? 0 :Double.Parse(metdataNode.GetAttribute("Radius"));
-            ArcLength = String.IsNullOrEmpty(metdataNode.GetAttribute("ArcLength")) ? 0 :Double.Parse(metdataNode.GetAttribute("ArcLength"));
-            Angle =String.IsNullOrEmpty(metdataNode.GetAttribute("Angle")) ? 0 : Double.Parse(metdataNode.GetAttribute("Angle"));
-            Path = metdataNode.GetAttribute("Path");
+            Radius =String.IsNullOrEmpty(metadataNode.GetAttribute("Radius")) ? 0 :Double.Parse(metadataNode.GetAttribute("Radius"));
+            ArcLength = String.IsNullOrEmpty(metadataNode.GetAttribute("ArcLength")) ? 0 :Double.Parse(metadataNode.GetAttribute("ArcLength"));
+            Angle =String.IsNullOrEmpty(metadataNode.GetAttribute("Angle")) ? 0 : Double.Parse(metadataNode.GetAttribute("Angle"));
+            Path = metadataNode.GetAttribute("Path");
 
             ReadPoints(annotationElement);
         }

@@ -493,8 +493,7 @@ namespace Syvator.DigitalSlide
         {
             //GDI+在位图的生命期内读取其流，流不能先关闭
             MemoryStream ms = new MemoryStream(buffer);
-            Bitmap tileImage = new Bitmap(ms);
-            return tileImage;
+            return new Bitmap(ms);
         }
         /// <summary>
         /// 根据比例获取切片层
@@ -523,14 +522,13 @@ namespace Syvator.DigitalSlide
         /// <returns></returns>
         private Rectangle GetCaptureRect(LayerInfo captureLayer, double scale, int x, int y, int width, int height)
         {
-            Rectangle rect = new Rectangle()
+            return new Rectangle()
             {
                 X = (int)(captureLayer.Scale * x),
                 Y = (int)(captureLayer.Scale * y),
                 Width = (int)(captureLayer.Scale * width / scale),
                 Height = (int)(captureLayer.Scale * height / scale)
             };
-            return rect;
         }
         /// <summary>
         /// 获取截图范围的瓦片范围（相对于瓦片的范围）
@@ -692,8 +690,7 @@ namespace Syvator.DigitalSlide
         /// <returns>子图像对象</returns>
         public Syvator.DigitalSlide.ISubImage OpenSubImage(int imageId)
         {
-            Syvator.DigitalSlide.ISubImage subImage = new Syvator.DigitalSlide.SubImage(this, imageId);
-            return subImage;
+            return new SubImage(this, imageId);
         }
         /// <summary>
         /// 获取切片层次信息
@@ -843,8 +840,7 @@ namespace Syvator.DigitalSlide
             }
             if (!string.IsNullOrEmpty(thumbnailName))
             {
-                byte[] buff = File.ReadAllBytes(thumbnailName);
-                return buff;
+                return File.ReadAllBytes(thumbnailName);
             }
             filePath = Path.Combine(m_NameInfo.SlideDirName, "1.bmp");
             if (File.Exists(filePath))

@@ -214,8 +214,7 @@ namespace Syvator.DigitalSlide
             double a = Region.Width / 2 * imgScale; double b = Region.Height / 2 * imgScale;
             double h = (System.Math.Abs(a - b)) / (a + b);
             h = h * h;
-            double result = System.Math.PI * (a + b) * (135168 - 85760 * h - 5568 * h * h + 3867 * h * h * h) / (135168 - 119552 * h + 22208 * h * h - 345 * h * h * h);
-            return result;
+            return System.Math.PI * (a + b) * (135168 - 85760 * h - 5568 * h * h + 3867 * h * h * h) / (135168 - 119552 * h + 22208 * h * h - 345 * h * h * h);
         }
 
         public override double GetArea(double imgScale)

@@ -42,12 +42,12 @@ namespace Syvator.DigitalSlide
         private static void RecursiveGetSubSlides(DirectoryInfo dir, List<string> slideList)
         {
             // ndpi和svs有效切片搜索
-            var svsndial =
+            var svsNdpiFiles =
                     from f in Directory.EnumerateFiles(dir.FullName, "*.*", SearchOption.TopDirectoryOnly)
                     where f.EndsWith(".svs", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".ndpi", StringComparison.OrdinalIgnoreCase)
                     select f;
 
-            var slides = svsndial.ToArray();
+            var slides = svsNdpiFiles.ToArray();
             foreach (var slide in slides)
             {
                 slideList.Add(slide);

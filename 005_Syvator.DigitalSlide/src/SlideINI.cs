@@ -176,10 +176,10 @@ namespace Syvator.DigitalSlide
         /// <returns></returns>
         public int GetTierCount()
         {
-            string scaleValue = m_INIFile.ReadValue("info", "tierCount");
+            string tierCountValue = m_INIFile.ReadValue("info", "tierCount");
 
             int tierCount = 1;
-            if (int.TryParse(scaleValue, out tierCount))
+            if (int.TryParse(tierCountValue, out tierCount))
             {
                 return tierCount;
             }
@@ -195,10 +195,10 @@ namespace Syvator.DigitalSlide
         /// <returns></returns>
         public double GetTierSpace()
         {
-            string scaleValue = m_INIFile.ReadValue("info", "tierSpacing");
+            string tierSpacingValue = m_INIFile.ReadValue("info", "tierSpacing");
 
             double tierSpacing = 0;
-            if (double.TryParse(scaleValue, out tierSpacing))
+            if (double.TryParse(tierSpacingValue, out tierSpacing))
             {
                 return tierSpacing;
             }
@@ -272,9 +272,7 @@ namespace Syvator.DigitalSlide
         /// <returns></returns>
         public string GetScanMachineInfo()
         {
-            string machineInfo = m_INIFile.ReadValue("info", "scanMachineInfo");
-
-            return machineInfo;
+            return m_INIFile.ReadValue("info", "scanMachineInfo");
         }
 
         /// <summary>
@@ -283,8 +281,7 @@ namespace Syvator.DigitalSlide
         /// <returns></returns>
         public string GetBarcode()
         {
-            string barcode = m_INIFile.ReadValue("info", "barcode");
-            return barcode;
+            return m_INIFile.ReadValue("info", "barcode");
         }
 
         /// <summary>
@@ -399,7 +396,7 @@ namespace Syvator.DigitalSlide
             bool hasPicture = false;
             hasPicture = m_INIFile.ReadValue(linkName, "picture").ToUpper() == "YES";
 
-            ROI roiDetail = new ROI()
+            return new ROI()
             {
                 LinkId = linkName,
                 ID = linkId,
@@ -414,7 +411,6 @@ namespace Syvator.DigitalSlide
                 Cols = cols,
                 HasPicture = hasPicture
             };
-            return roiDetail;
         }
 
         public void WriteROI(ROI roi)

@@ -111,8 +111,7 @@ namespace Syvator.DigitalSlide
             {
                 throw new ArgumentException("File path error", "zipFilePath");
             }
-            string slideZipFilePath = zipFilePath;
-            using (ZipOutputStream zipStream = new ZipOutputStream(File.Create(slideZipFilePath)))
+            using (ZipOutputStream zipStream = new ZipOutputStream(File.Create(zipFilePath)))
             {
                 zipStream.SetLevel(6);
                 foreach (string slidePath in slidePathes)
@@ -203,17 +202,17 @@ namespace Syvator.DigitalSlide
                 ZipEntry entry = null;
                 while ((entry = zipStream.GetNextEntry()) != null)
                 {
-                    string skipPath = GetEntryPath(destDir, entry.Name);
+                    string entryPath = GetEntryPath(destDir, entry.Name);
                     if (entry.IsDirectory)
                     {
-                        Directory.CreateDirectory(skipPath);
-                        Directory.SetLastAccessTime(skipPath, entry.DateTime);
+                        Directory.CreateDirectory(entryPath);
+                        Directory.SetLastAccessTime(entryPath, entry.DateTime);
                     }
                     else if (entry.IsFile)
                     {
                         byte[] data = new byte[BUFFER_SIZE];
-                        Directory.CreateDirectory(Path.GetDirectoryName(skipPath));
-                        using (FileStream fileStream = File.Create(skipPath))
+                        Directory.CreateDirectory(Path.GetDirectoryName(entryPath));
+                        using (FileStream fileStream = File.Create(entryPath))
                         {
                             int readSize;
                             while ((readSize = zipStream.Read(data, 0, data.Length)) > 0)
@@ -616,15 +615,15 @@ namespace Syvator.DigitalSlide
                 while ((entry = zipStream.GetNextEntry()) != null)
                 {
 
-                    string skipPath = GetEntryPath(destDir, entry.Name);
+                    string entryPath = GetEntryPath(destDir, entry.Name);
                     if (entry.IsDirectory)
                     {
-                        Directory.CreateDirectory(skipPath);
-                        Directory.SetLastAccessTime(skipPath, entry.DateTime);
+                        Directory.CreateDirectory(entryPath);
+                        Directory.SetLastAccessTime(entryPath, entry.DateTime);
                     }
                     else
                     {
-                        decompressLength = DecompressFile(asyncOp, zipLength, decompressLength, zipStream, skipPath);
+                        decompressLength = DecompressFile(asyncOp, zipLength, decompressLength, zipStream, entryPath);
                         decompressLength += entry.CompressedSize;
                     }
 

@@ -75,7 +75,7 @@ namespace Syvator.DigitalSlide
             this.ImgRectOnParent = new Rectangle(roi.X1, roi.Y1, roi.X2 - roi.X1, roi.Y2 - roi.Y1);
             float slidescale = (float)ds.Scale;
             //子图像的ScanRegion属性计算出子图像的扫描的范围(基于切片的坐标系)
-            this.ScanRegion = new RectangleF((ds.ScanRegion.X) + ((float)roi.X1 * slidescale), (ds.ScanRegion.Y) + ((float)roi.Y1 * slidescale), (float)(roi.X2 - roi.X1) * slidescale, (float)(roi.Y2 - roi.Y1) * slidescale);
+            this.ScanRegion = new RectangleF((ds.ScanRegion.X) + (roi.X1 * slidescale), (ds.ScanRegion.Y) + (roi.Y1 * slidescale), (roi.X2 - roi.X1) * slidescale, (roi.Y2 - roi.Y1) * slidescale);
             this.ImgSize = new Size(m_MdsFile.Width, m_MdsFile.Height);  //子图像的大小
             this.TileFormat = m_MdsFile.TileFormat;
             this.TileSize = new Size(m_MdsFile.TileWidth, m_MdsFile.TileHeight);    //子图像的分片大小
@@ -164,8 +164,8 @@ namespace Syvator.DigitalSlide
             string annotationFilePath = Path.Combine( this.m_LinkDirName, "Notes");
             if (File.Exists(annotationFilePath))
             {
-                AnnotationDocument annotation = new AnnotationDocument(annotationFilePath, this.Scale);
-                this.m_annotations = annotation.GetAllAnnotations(); 
+                AnnotationDocument annotationDocument = new AnnotationDocument(annotationFilePath, this.Scale);
+                this.m_annotations = annotationDocument.GetAllAnnotations(); 
             }
             else
             {

@@ -24,11 +24,9 @@ namespace Syvator.DigitalSlide
              */
             FileStream fs = null;
             BinaryReader rdr = null;
-            byte data1;         //总,表示段起始位置
+            byte marker;         //总,表示段起始位置
             ushort height, width; //宽,高
-            int lenght;           //分段数据的长度
-            // 声明返回对象变量
-            Size imageSize;
+            int length;           //分段数据的长度
 
             try
             {
@@ -45,19 +43,19 @@ namespace Syvator.DigitalSlide
                 {
                     #region 循环读取文件
                     //读取第一个字节
-                    data1 = rdr.ReadByte();
-                    if (data1 == 0xff)
+                    marker = rdr.ReadByte();
+                    if (marker == 0xff)
                     {
                         //如果是 0xff 说明是分段标记,读下一个
                         //读取分类
-                        data1 = rdr.ReadByte();
+                        marker = rdr.ReadByte();
                     }
                     else
                     {
                         throw new ApplicationException("Unexpected value in file " + filename);
                     }
 
-                    switch (data1)
+                    switch (marker)
                     {
                         case 0xd0:
                         case 0xd1:
@@ -92,26 +90,25 @@ namespace Syvator.DigitalSlide
                             //继续...
                             height = ReadBEUshort(rdr);
                             width = ReadBEUshort(rdr);
-                            imageSize = new Size(width, height);//返回值
-                            return imageSize;
+                            return new Size(width, height);
                         case 0xc4:
                         case 0xc8:
                         case 0xcc:
                             //霍夫曼表、JPG扩展与算术编码表不是帧头，同其他分段一样跳过
                         default:
                             //0xff
-                            if (data1 == 0xff)
+                            if (marker == 0xff)
                             {
                                 fs.Position -= 1;
                                 continue;
                             }
                             //其他分段 - 跳到下一个分段上
                             //读取分段的长度
-                            lenght = ReadBEUshort(rdr);
+                            length = ReadBEUshort(rdr);
                             //跳到下一个段的开始位置
-                            fs.Position += lenght - 2;
+                            fs.Position += length - 2;
                             break;
-                    } //switch (data1)
+                    } //switch (marker)
                     #endregion
                 } //while (true)
             }
@@ -157,10 +154,10 @@ namespace Syvator.DigitalSlide
             int destWidth = (int)(srcImage.Width * scale);
             int destHeight = (int)(srcImage.Height * scale);
             Bitmap destImage = new Bitmap(destWidth, destHeight);
-            using (Graphics grap = Graphics.FromImage(destImage))
+            using (Graphics graphics = Graphics.FromImage(destImage))
             {
                 Rectangle destRect = new Rectangle(0, 0, destWidth, destHeight);
-                grap.DrawImage(srcImage, destRect);
+                graphics.DrawImage(srcImage, destRect);
             }
             return destImage;
         }
