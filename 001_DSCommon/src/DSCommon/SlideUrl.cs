@@ -68,13 +68,13 @@ namespace DSCommon
         {
             try
             {
-                int s = m_url.IndexOf('?');
+                int queryStart = m_url.IndexOf('?');
                 // slide server url
-                this.ServiceUrl = m_url.Substring(0, s);
+                this.ServiceUrl = m_url.Substring(0, queryStart);
 
                 this.Server= m_ServerRegex.Match(ServiceUrl).Result("${server}");
-                string s2 = m_url.Substring(s + 1);
-                ParseArguments(s2);
+                string query = m_url.Substring(queryStart + 1);
+                ParseArguments(query);
                 this.SlideID = int.Parse(GetArgument("slideid"));
             }
             catch(Exception ex)
@@ -89,15 +89,15 @@ namespace DSCommon
         /// <param name="arguments">形如 “Guid=12ESDD-3456HH&TYPE=0”(不包含？)</param>
         private void ParseArguments(string arguments)
         {
-            string[] sa = arguments.Split('&');
+            string[] pairs = arguments.Split('&');
 
-            foreach (string s in sa)
+            foreach (string pair in pairs)
             {
-                string[] s1 = s.Split(new char[] { '=' }, 2);
-                if (s1 != null && s1.Length == 2)
+                string[] keyValue = pair.Split(new char[] { '=' }, 2);
+                if (keyValue != null && keyValue.Length == 2)
                 {
-                    string key = s1[0].ToLower();
-                    m_dictArguments.Add(key, s1[1]);
+                    string key = keyValue[0].ToLower();
+                    m_dictArguments.Add(key, keyValue[1]);
                 }
             }
         }
@@ -113,10 +113,10 @@ namespace DSCommon
             if (string.IsNullOrEmpty(key))
                 throw new ArgumentNullException("key");
 
-            string key2 = key.ToLower();
-            if (m_dictArguments.ContainsKey(key2))
+            string lowerKey = key.ToLower();
+            if (m_dictArguments.ContainsKey(lowerKey))
             {
-                return m_dictArguments[key2];
+                return m_dictArguments[lowerKey];
             }
 
             return string.Empty;
@@ -130,8 +130,8 @@ namespace DSCommon
         /// <returns></returns>
         public static bool IsNetUrl(string url)
         {
-            string s = url.ToLower();
-            if (s.StartsWith("http", StringComparison.InvariantCultureIgnoreCase))
+            string lowerUrl = url.ToLower();
+            if (lowerUrl.StartsWith("http", StringComparison.InvariantCultureIgnoreCase))
                 return true;
 
             return false;

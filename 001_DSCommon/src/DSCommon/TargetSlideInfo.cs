@@ -118,15 +118,15 @@ namespace DSCommon
 
         private Rectangle GetAssemblyRegion()
         {
-            string szSession = "AssemblyInfo";
-            Rectangle szAssemblyRect = Rectangle.Empty;
+            string section = "AssemblyInfo";
+            Rectangle assemblyRect = Rectangle.Empty;
             try
             {
-                szAssemblyRect.X = int.Parse(m_SlideINI.Read(szSession, "xStartPos"));
-                szAssemblyRect.Y = int.Parse(m_SlideINI.Read(szSession, "yStartPos"));
-                szAssemblyRect.Width = int.Parse(m_SlideINI.Read(szSession, "xEndPos")) - szAssemblyRect.X;
-                szAssemblyRect.Height = int.Parse(m_SlideINI.Read(szSession, "yEndPos")) - szAssemblyRect.Y;
-                return szAssemblyRect;
+                assemblyRect.X = int.Parse(m_SlideINI.Read(section, "xStartPos"));
+                assemblyRect.Y = int.Parse(m_SlideINI.Read(section, "yStartPos"));
+                assemblyRect.Width = int.Parse(m_SlideINI.Read(section, "xEndPos")) - assemblyRect.X;
+                assemblyRect.Height = int.Parse(m_SlideINI.Read(section, "yEndPos")) - assemblyRect.Y;
+                return assemblyRect;
             }
             catch { return Rectangle.Empty; }
         }
@@ -136,28 +136,28 @@ namespace DSCommon
             return m_SlideINI.GetScanObjective();
         }
 
-        private float ReadFloat(string session, string key)
+        private float ReadFloat(string section, string key)
         {
             float value = -1.0f;
-            string szValue = m_SlideINI.Read(session, key);
-            if (!string.IsNullOrEmpty(szValue))
+            string text = m_SlideINI.Read(section, key);
+            if (!string.IsNullOrEmpty(text))
             {
-                if (!float.TryParse(szValue, out value))
+                if (!float.TryParse(text, out value))
                     value = -1.0f;
             }
             return value;
         }
 
-        private int ReadInt(string session, string key)
+        private int ReadInt(string section, string key)
         {
-            int szValue = -1;
-            string szValueStr = m_SlideINI.Read(session, key);
-            if (!string.IsNullOrEmpty(szValueStr))
+            int value = -1;
+            string text = m_SlideINI.Read(section, key);
+            if (!string.IsNullOrEmpty(text))
             {
-                if (!int.TryParse(szValueStr, out szValue))
-                    szValue = -1;
+                if (!int.TryParse(text, out value))
+                    value = -1;
             }
-            return szValue;
+            return value;
         }
 
         #endregion
@@ -167,8 +167,7 @@ namespace DSCommon
         private static Rectangle CalculateScanRegion(DSInfo srcDS, Rectangle exportRegion)
         {
             Rectangle resultRect = new Rectangle();
-            var szScanRegion = srcDS.ScanRegion;
-            resultRect.X = (int)(szScanRegion.X + (exportRegion.X * srcDS.Scale));            //MIC坐标系，正向与图像一致
+            resultRect.X = (int)(srcDS.ScanRegion.X + (exportRegion.X * srcDS.Scale));            //MIC坐标系，正向与图像一致
             resultRect.Y = (int)(srcDS.ScanRegion.Y + (exportRegion.Y * srcDS.Scale));
             resultRect.Width = (int)(exportRegion.Width * srcDS.Scale);
             resultRect.Height = (int)(exportRegion.Height * srcDS.Scale);
@@ -193,11 +192,11 @@ namespace DSCommon
         public static void CreateInfoINI(DSInfo srcDs, string targetDir, Rectangle exportRegion, int exportObjective, bool is3D)
         {
             string iniPath = Path.Combine(targetDir, "info.ini");
-            FileInfo zyFileInfo = new FileInfo(iniPath);
-            if (!zyFileInfo.Exists)
+            FileInfo iniFileInfo = new FileInfo(iniPath);
+            if (!iniFileInfo.Exists)
             {
-                FileStream zyTempStream = zyFileInfo.Create();
-                zyTempStream.Close();
+                FileStream stream = iniFileInfo.Create();
+                stream.Close();
             }
 
             if (Rectangle.Empty == exportRegion)
@@ -208,7 +207,7 @@ namespace DSCommon
                 exportRegion.Height = srcDs.ImageSize.Height;
             }
 
-            SlideINI iniFile = new SlideINI(zyFileInfo.FullName);
+            SlideINI iniFile = new SlideINI(iniFileInfo.FullName);
             iniFile.Write("info", "createTimeText", DateTime.Now.ToString("yyyy-M-d H:m:s"));
             iniFile.Write("info", "fileExtension", "jpg");
             iniFile.Write("info", "OriginalSlideURL", srcDs.ImageUrl);

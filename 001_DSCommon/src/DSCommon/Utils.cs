@@ -9,20 +9,20 @@ namespace DSCommon
     {
         public static Rectangle CropROI(this Rectangle subRect, Size parentSize)
         {
-            Rectangle szResult = subRect;
+            Rectangle result = subRect;
             if (subRect.X < 0)
             {
-                szResult.X = 0;
-                szResult.Width = subRect.Width + subRect.X;
+                result.X = 0;
+                result.Width = subRect.Width + subRect.X;
             }
             if (subRect.Y < 0)
             {
-                szResult.Y = 0;
-                szResult.Height = subRect.Height + subRect.Y;
+                result.Y = 0;
+                result.Height = subRect.Height + subRect.Y;
             }
-            szResult.Width = szResult.Right > parentSize.Width ? parentSize.Width - szResult.X : szResult.Width;
-            szResult.Height = szResult.Bottom > parentSize.Height ? parentSize.Height - szResult.Y : szResult.Height;
-            return szResult;
+            result.Width = result.Right > parentSize.Width ? parentSize.Width - result.X : result.Width;
+            result.Height = result.Bottom > parentSize.Height ? parentSize.Height - result.Y : result.Height;
+            return result;
         }
 
 
@@ -35,9 +35,9 @@ namespace DSCommon
         public static Size ParseSize(string sizeStr)
         {
             Size sz = Size.Empty;
-            string[] splited = sizeStr.Split('x');
-            sz.Width = int.Parse(splited[0]);
-            sz.Height = int.Parse(splited[1]);
+            string[] parts = sizeStr.Split('x');
+            sz.Width = int.Parse(parts[0]);
+            sz.Height = int.Parse(parts[1]);
             return sz;
         }
 
@@ -48,11 +48,11 @@ namespace DSCommon
             {
                 string newStr = regionStr.Replace('(', ' ');
                 newStr = newStr.Replace(')', ' ');
-                string[] splited = newStr.Split(',');//"(13568,69192,15196,70263)"
-                region.X = int.Parse(splited[0]);
-                region.Y = int.Parse(splited[1]);
-                region.Width = int.Parse(splited[2]) - region.X;
-                region.Height = int.Parse(splited[3]) - region.Y;
+                string[] parts = newStr.Split(',');//"(13568,69192,15196,70263)"
+                region.X = int.Parse(parts[0]);
+                region.Y = int.Parse(parts[1]);
+                region.Width = int.Parse(parts[2]) - region.X;
+                region.Height = int.Parse(parts[3]) - region.Y;
             }
             return region;
         }

@@ -27,16 +27,10 @@ namespace DSCommon
 					new OleDbParameter("@ID", OleDbType.Integer,4)			};
             parameters[0].Value = ID;
 
-            OleDbConnection conn = new OleDbConnection(OleDbHelper.ConnectionStringDSStore);
-            try
+            using (OleDbConnection conn = new OleDbConnection(OleDbHelper.ConnectionStringDSStore))
             {
                 object obj = OleDbHelper.ExecuteScalar(conn, CommandType.Text, strSql, parameters);
                 return ((obj != null) && obj != DBNull.Value && Convert.ToInt32(obj) > 0);
-            }
-            finally
-            {
-                if (conn != null)
-                    conn.Dispose();
             }
         }
 
