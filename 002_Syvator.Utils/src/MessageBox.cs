@@ -27,23 +27,23 @@ namespace Syvator.Utils {
         public static void Show(string key, string message) {
             string msgStr = HttpUtility.JavaScriptStringEncode(message);
             string clientScript = "<script type=\"text/javascript\" defer>alert('" + msgStr + "');</script>";
-            Page pp = HttpContext.Current.CurrentHandler as Page;
-            if ((pp != null) && (!pp.ClientScript.IsClientScriptBlockRegistered(key))) {
-                pp.ClientScript.RegisterClientScriptBlock(typeof(MessageBox), key, clientScript);
+            Page page = HttpContext.Current.CurrentHandler as Page;
+            if ((page != null) && (!page.ClientScript.IsClientScriptBlockRegistered(key))) {
+                page.ClientScript.RegisterClientScriptBlock(typeof(MessageBox), key, clientScript);
             }
         }
 
         public static void PageClose() {
             string clientScript = "<script type=\"text/javascript\">this.window.opener=null;window.close();</script>";
-            Page pp = HttpContext.Current.CurrentHandler as Page;
-            pp.ClientScript.RegisterStartupScript(typeof(MessageBox), CLOSEKEY, clientScript);
+            Page page = HttpContext.Current.CurrentHandler as Page;
+            page.ClientScript.RegisterStartupScript(typeof(MessageBox), CLOSEKEY, clientScript);
         }
 
         public static void PageClose(string msg) {
             string msgStr = HttpUtility.JavaScriptStringEncode(msg);
             string clientScript = "<script type=\"text/javascript\">alert('" + msgStr + "');window.close();this.window.opener.window.location.reload();this.window.opener=null;window.open('','_top');</script>";
-            Page pp = HttpContext.Current.CurrentHandler as Page;
-            pp.ClientScript.RegisterStartupScript(typeof(MessageBox), CLOSEKEY, clientScript);
+            Page page = HttpContext.Current.CurrentHandler as Page;
+            page.ClientScript.RegisterStartupScript(typeof(MessageBox), CLOSEKEY, clientScript);
         }
 
         /// <summary>
@@ -77,9 +77,9 @@ namespace Syvator.Utils {
                     break;
             }
 
-            Page pp = HttpContext.Current.CurrentHandler as Page;
-            if ((pp != null) && (!pp.ClientScript.IsClientScriptBlockRegistered(key))) {
-                pp.ClientScript.RegisterClientScriptBlock(typeof(MessageBox), key, clientScript);
+            Page page = HttpContext.Current.CurrentHandler as Page;
+            if ((page != null) && (!page.ClientScript.IsClientScriptBlockRegistered(key))) {
+                page.ClientScript.RegisterClientScriptBlock(typeof(MessageBox), key, clientScript);
             }
         }
 
@@ -121,9 +121,9 @@ namespace Syvator.Utils {
                     break;
             }
 
-            Page pp = HttpContext.Current.CurrentHandler as Page;
-            if ((pp != null) && (!pp.ClientScript.IsClientScriptBlockRegistered(key))) {
-                pp.ClientScript.RegisterClientScriptBlock(typeof(MessageBox), key, clientScript);
+            Page page = HttpContext.Current.CurrentHandler as Page;
+            if ((page != null) && (!page.ClientScript.IsClientScriptBlockRegistered(key))) {
+                page.ClientScript.RegisterClientScriptBlock(typeof(MessageBox), key, clientScript);
             }
         }
 

@@ -31,9 +31,7 @@ namespace DSImporter
         {
             List<string> args = GetArgument("-Source");
             string arg = args.Count > 0 ? GetArgValue(args[0]) : string.Empty;
-            string[] urls = SplitUrls(arg);
-
-            return urls;
+            return SplitUrls(arg);
         }
 
         private string GetTargetUrl()
@@ -79,7 +77,7 @@ namespace DSImporter
             if (args.Count > 0)
             {
                 string arg = GetArgValue(args[0]);
-                return arg.ToString() == "1";
+                return arg == "1";
             }
 
             return false;
@@ -180,9 +178,7 @@ namespace DSImporter
             List<string> language = GetArgument("-Language");
             if (language.Count > 0)
             {
-                string tmpLanguage = GetArgValue(language[0]);
-
-                return tmpLanguage;
+                return GetArgValue(language[0]);
             }
             return string.Empty;
 
