@@ -107,41 +107,41 @@ namespace DSExporter.Forms
 
         private string GetFileExtension()
         {
-            string fileExtent = "jpg";
+            string fileExtension = "jpg";
             if (m_Task.SlideFormat == ExportSlideFormat.SlideToImage)
             {
                 if (m_Task.ImageFormat == ImageFormat.Jpeg)
                 {
-                    fileExtent = "jpg";
+                    fileExtension = "jpg";
                 }
                 else if (m_Task.ImageFormat == ImageFormat.Jpeg2000)
                 {
-                    fileExtent = "jp2";
+                    fileExtension = "jp2";
                 }
                 else if (m_Task.ImageFormat == ImageFormat.SVS)
                 {
-                    fileExtent = "svs";
+                    fileExtension = "svs";
                 }
                 else if (m_Task.ImageFormat == ImageFormat.TIFF)
                 {
-                    fileExtent = "tif";
+                    fileExtension = "tif";
                 }
             }
             else if (m_Task.SlideFormat == ExportSlideFormat.NewSlide)
             {
-                fileExtent = "mds";
+                fileExtension = "mds";
             }
 
-            return fileExtent;
+            return fileExtension;
         }
 
         private ExportingResult ExportLocalSlide(string slideUrl)
         {
-            string fileExtent = GetFileExtension();
+            string fileExtension = GetFileExtension();
 
             //获取存储于磁盘上的文件名
             SlideNameInfo slideNameInfo = SlideNameParser.GetSlideNames(slideUrl);
-            string destFilePath = CommonPath.GetDestFileName(m_Task.DestPath, slideNameInfo.SlideName, fileExtent);
+            string destFilePath = CommonPath.GetDestFileName(m_Task.DestPath, slideNameInfo.SlideName, fileExtension);
             m_ExportingSlideName = slideNameInfo.SlideName;
 
             string srcFileName = slideNameInfo.DataFileName;
@@ -155,11 +155,11 @@ namespace DSExporter.Forms
 
         private ExportingResult ExportNetSlide(string slideUrl, string slideName)
         {
-            int taskId;
-            UrlParser.TryParse(slideUrl, out taskId);
+            int slideId;
+            UrlParser.TryParse(slideUrl, out slideId);
 
-            string fileExtent = GetFileExtension();
-            string destFilePath = CommonPath.GetDestFileName(m_Task.DestPath, slideName, fileExtent);
+            string fileExtension = GetFileExtension();
+            string destFilePath = CommonPath.GetDestFileName(m_Task.DestPath, slideName, fileExtension);
             m_ExportingSlideName = slideName;
 
             string srcFileName = slideUrl;
@@ -196,7 +196,7 @@ namespace DSExporter.Forms
                 m_Task.ExportedFileList.Add(destFileName);
             }
 
-            if (convertRet == false)
+            if (!convertRet)
             {
                 return ExportingResult.Failed;
             }

@@ -37,10 +37,10 @@ namespace DSExporter.Forms
                 ROIposition = m_Task.ExportRegion.CropROI(m_Task.SingleDSInfo.ImageSize);
             }
 
-            int layerCount = m_Task.ExportAllTier ? -1 : 1;
+            int tierCount = m_Task.ExportAllTier ? -1 : 1;
             int tierIndex = m_Task.ExportAllTier ? 0 : m_Task.TierIndex;
 
-            bool result = DSConverter.ConvertRegion3D(sourcePath, targetPath, m_Task.ExportScale.Value, ROIposition, tierIndex, layerCount, 75, m_Task.DecryptPassword);
+            bool result = DSConverter.ConvertRegion3D(sourcePath, targetPath, m_Task.ExportScale.Value, ROIposition, tierIndex, tierCount, 75, m_Task.DecryptPassword);
             if (result)
             {
                 TargetSlideInfo.CreateInfoINI(m_Task.SingleDSInfo, m_Task.DestPath, ROIposition, m_Task.ExportObjective.Value, m_Task.ExportAllTier);
@@ -60,15 +60,15 @@ namespace DSExporter.Forms
             {
                 using (IDigitalSlideFile targetSlide = new DigitalSlideFile(targetSlideURL))
                 {
-                    using (Image il = targetSlide.CreateThumbnailImage(2048, 2048))
+                    using (Image thumbnail = targetSlide.CreateThumbnailImage(2048, 2048))
                     {
                         string thumbPath = Path.Combine(m_Task.DestPath, "3.jpg");
-                        il.Save(thumbPath, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        thumbnail.Save(thumbPath, System.Drawing.Imaging.ImageFormat.Jpeg);
                     }
-                    using (Image il = targetSlide.CreateThumbnailImage(256, 256))
+                    using (Image thumbnail = targetSlide.CreateThumbnailImage(256, 256))
                     {
                         string thumbPath = Path.Combine(m_Task.DestPath, "1.jpg");
-                        il.Save(thumbPath, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        thumbnail.Save(thumbPath, System.Drawing.Imaging.ImageFormat.Jpeg);
                     }
                 }
             }

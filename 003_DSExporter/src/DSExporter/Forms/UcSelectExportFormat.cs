@@ -245,7 +245,6 @@ namespace DSExporter.Forms
                         else
                         {
                             m_Task.SingleDSInfo = dsInfo;
-                            m_Task.SingleDSInfo = dsInfo;
                         }
                     }
                     else if (!CheckPassword(sourceURL))

@@ -124,8 +124,7 @@ namespace DSExporter
 			List<string> parameters = GetArgument("-Language");
 			if (parameters.Count > 0)
 			{
-				string language = GetArgValue(parameters[0]);
-				return language;
+				return GetArgValue(parameters[0]);
 			}
 			return string.Empty;
 		}
@@ -135,8 +134,7 @@ namespace DSExporter
 			List<string> parameters = GetArgument("-Password");
 			if (parameters.Count > 0)
 			{
-				string param = GetArgValue(parameters[0]);
-				return param;
+				return GetArgValue(parameters[0]);
 			}
 			return string.Empty;
 		}
@@ -147,8 +145,8 @@ namespace DSExporter
 		/// <returns>布尔值</returns>
 		public bool HasROI()
 		{
-			List<string> paramters = GetArgument("-DSX");
-			if(paramters.Count > 0)
+			List<string> parameters = GetArgument("-DSX");
+			if(parameters.Count > 0)
 			{
 				return true;
 			}
@@ -162,8 +160,8 @@ namespace DSExporter
 		/// <returns>布尔值</returns>
 		public bool ShowROIImage()
 		{
-			List<string> paramters = GetArgument("-ROI");
-			if (paramters.Count > 0)
+			List<string> parameters = GetArgument("-ROI");
+			if (parameters.Count > 0)
 			{
 				return true;
 			}

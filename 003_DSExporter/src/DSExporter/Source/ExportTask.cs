@@ -229,7 +229,7 @@ namespace DSExporter
 				{
 					if (this.ExportObjective != null)
 					{
-						return ((float)ExportObjective.Value / this.SingleDSInfo.ScanObjective);
+						return ExportObjective.Value / this.SingleDSInfo.ScanObjective;
 					}
 				}
 
@@ -285,10 +285,10 @@ namespace DSExporter
             string path = Path.Combine(CommonPath.UserAppData, "ExportTask.xml");
             XmlSerializer serializer = new XmlSerializer(this.GetType(), "http://dsexporter.example/");
 
-            using (XmlTextWriter writter = new XmlTextWriter(path, null))
+            using (XmlTextWriter writer = new XmlTextWriter(path, null))
             {
-                serializer.Serialize(writter, this);
-                writter.Close();
+                serializer.Serialize(writer, this);
+                writer.Close();
             }
         }
 

@@ -42,8 +42,8 @@ namespace DSExporter.Biz
             string notesFilePath = System.IO.Path.Combine(m_SlidePath, "Notes");
             if (File.Exists(notesFilePath))
             {
-                string destROIFilePath = Path.Combine(m_destDir, "Notes");
-                System.IO.File.Copy(notesFilePath, destROIFilePath);
+                string destNotesPath = Path.Combine(m_destDir, "Notes");
+                System.IO.File.Copy(notesFilePath, destNotesPath);
             }
 		}
 
@@ -101,9 +101,9 @@ namespace DSExporter.Biz
 
 
 			XmlElement basicElement = doc.CreateElement("BasicInfo");
-			XmlAttribute gidAtt = doc.CreateAttribute("GUID");
-			gidAtt.Value = guid;
-			basicElement.Attributes.Append(gidAtt);
+			XmlAttribute guidAttribute = doc.CreateAttribute("GUID");
+			guidAttribute.Value = guid;
+			basicElement.Attributes.Append(guidAttribute);
 			rootElement.AppendChild(basicElement);
 
 			string destFilePath = Path.Combine(m_destDir, "info.xml");
